@@ -1412,7 +1412,7 @@ public class CGameManager : CSingleton<CGameManager>, IAnimationEvent
     /// Type 0 is sword, type 1 is ice. A grant that would pass the cap is refused as a whole rather
     /// than partly applied.
     /// </summary>
-    public bool AddPowerUp(int type, int amount)
+    public bool AddPowerUp(int type, int amount = 1)
     {
         Debug.Log("AddPowerUp");
         bool _added = false;

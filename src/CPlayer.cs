@@ -781,7 +781,7 @@ public class CPlayer : CPiece
         {
             while (collected != null && (collected.GetState() != CCollectible.State.COLLECTED && collected.GetState() != CCollectible.State.DEAD))
             {
-                if ((int)collected._type == (int)CCollectible.CollectibleType.HORSESHOE)
+                if ((int)collected._type == (int)CCollectible.CollectibleType.COIN)
                 {
 
                     CGameManager.Inst.AddHorseshoe(collected._coinValue);

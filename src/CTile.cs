@@ -286,7 +286,7 @@ public class CTile : MonoBehaviour
     /// aColor is compared with the TileColor values as ints. Blue, or any other value, falls
     /// through to the red material. Unlike SetType, this does not check _meshRend for null.
     /// </summary>
-    public void Hover(int aColor, bool keepColor = false)
+    public void Hover(int aColor = (int)TileColor.Red, bool keepColor = false)
     {
         _keepColor = keepColor;
 

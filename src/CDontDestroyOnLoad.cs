@@ -1,0 +1,9 @@
+using UnityEngine;
+
+public class CDontDestroyOnLoad : MonoBehaviour
+{
+	void Awake()
+	{
+		DontDestroyOnLoad(gameObject);
+	}
+}

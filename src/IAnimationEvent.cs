@@ -1,0 +1,4 @@
+public interface IAnimationEvent
+{
+    void TriggerEvent();
+}

@@ -1,0 +1,4 @@
+public interface ICallback
+{
+    void Invoke();
+}

@@ -1,0 +1,51 @@
+using System;
+using System.IO;
+using System.Reflection;
+using UnityEngine;
+using Xunit;
+
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
+/// <summary>
+/// Every test starts from nothing: a fresh data folder, the stand-in reset, no cached save, and
+/// the host's scenes registered.
+/// </summary>
+public abstract class CGameTest : IDisposable
+{
+    protected readonly string _dataPath;
+
+    protected CGameTest()
+    {
+        _dataPath = Path.Combine(Path.GetTempPath(), "game-tests-" + Guid.NewGuid().ToString("N"));
+        Directory.CreateDirectory(_dataPath);
+        Environment.SetEnvironmentVariable("PERSISTENT_DATA_PATH", _dataPath);
+        Restart();
+        Scenes.RegisterAll();
+    }
+
+    /// <summary>
+    /// As a restart of the program on the same data folder: nothing in memory survives.
+    /// </summary>
+    protected static void Restart()
+    {
+        StandIn.Reset();
+        typeof(CSaveGameData).GetField("_inst", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
+    }
+
+    protected static void Wait(float aSeconds)
+    {
+        Commands.Wait(aSeconds);
+    }
+
+    public void Dispose()
+    {
+        StandIn.Reset();
+        try
+        {
+            Directory.Delete(_dataPath, true);
+        }
+        catch (IOException)
+        {
+        }
+    }
+}
