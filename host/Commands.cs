@@ -37,7 +37,7 @@ public static class Commands
                 case "press": Press(words[1], words.Length > 2 ? words[2] : null); break;
                 case "click": Click(words[1]); break;
                 case "set": Set(words[1], words[2]); break;
-                case "load": Load(words[1]); break;
+                case "load": Load(aLine.Trim().Substring(4).Trim()); break;
                 case "screen": Screen(); break;
                 default: Console.WriteLine("unknown command: " + words[0]); break;
             }
@@ -145,11 +145,12 @@ public static class Commands
     public static void Click(string aName)
     {
         GameObject go = GameObject.Find(aName);
-        if (go == null)
+        Button button = go != null ? go.GetComponent<Button>() : null;
+        if (button == null || !button.interactable)
         {
-            throw new ArgumentException("no active object " + aName);
+            throw new ArgumentException("no active, interactable Button on " + aName);
         }
-        go.GetComponent<Button>().onClick.Invoke();
+        button.onClick.Invoke();
     }
 
     /// <summary>

@@ -12,11 +12,11 @@ public static class MenuScene
     /// <summary>
     /// The special tiles, in CGame's special-level order: endless, store, options, achievements.
     /// </summary>
-    public static readonly int[,] SpecialTiles = { { 0, 2 }, { 5, 2 }, { 1, 3 }, { 4, 3 } };
+    public static readonly int[,] SpecialTiles = { { 1, 1 }, { 4, 1 }, { 1, 2 }, { 4, 2 } };
 
     /// <summary>
     /// The tile of level aIndex (0-based): level 1 on (2, 0), then a knight's hop down the board
-    /// per level, one or two rows at a time, turning back at the board's sides.
+    /// per level, one or two rows at a time, turning back before columns 0 and 5 (off screen).
     /// </summary>
     public static void LevelTile(int aIndex, out int aX, out int aZ)
     {
@@ -27,7 +27,7 @@ public static class MenuScene
         {
             int rows = i % 3 == 0 ? 2 : 1;
             int columns = 3 - rows;
-            if (aX + columns * direction < 0 || aX + columns * direction > 5)
+            if (aX + columns * direction < 1 || aX + columns * direction > 4)
             {
                 direction = -direction;
             }
@@ -40,9 +40,9 @@ public static class MenuScene
     {
         Transform prefabs = Build.PrefabRoot();
 
-        Vector3 cameraPosition = new Vector3(2.5f, 7f, 5f);
-        Vector3 cameraRotation = new Vector3(50f, 180f, 0f);
-        CCamera camera = Build.Camera(cameraPosition, cameraRotation, 5f);
+        Vector3 cameraPosition = new Vector3(2.5f, 9f, 3f);
+        Vector3 cameraRotation = new Vector3(70f, 180f, 0f);
+        CCamera camera = Build.Camera(cameraPosition, cameraRotation, 3f);
         CCameraIntroMenu intro = camera.gameObject.AddComponent<CCameraIntroMenu>();
         intro._endPosition = cameraPosition;
         intro._endRotation = cameraRotation;
@@ -111,7 +111,8 @@ public static class MenuScene
         time._addedTimeUpgradeSword = new List<Vector3> { new Vector3(0f, 5f, 0f), new Vector3(0f, 30f, 0f), new Vector3(1f, 0f, 0f) };
         time._addedTimeUpgradeIce = new List<Vector3> { new Vector3(0f, 5f, 0f), new Vector3(0f, 30f, 0f), new Vector3(1f, 0f, 0f) };
 
-        Build.Make("AddManager", null, typeof(AddManager));
+        // Kept across loads, as the ad SDK's handlers it subscribes in Start stay subscribed.
+        Build.Make("AddManager", null, typeof(AddManager), typeof(CDontDestroyOnLoad));
         Build.Make("BendController", null, typeof(BendControllerRadial));
         CTransitionManager transition = Build.Make<CTransitionManager>("TransitionManager", null);
         Build.Fill(transition, transition.transform, false);

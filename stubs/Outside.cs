@@ -65,14 +65,19 @@ public class Reporter : MonoBehaviour
     }
 }
 
-/// <summary>The cheat-proof clock plugin: the machine's local time.</summary>
+/// <summary>
+/// The cheat-proof clock plugin: the machine's local time when the clock was first read, moved on by
+/// the frames run since the start (Time.realtimeSinceStartup), so waits let the game's timers pass.
+/// </summary>
 public class UnbiasedTime
 {
+    private static readonly DateTime _start = DateTime.Now;
+
     public static UnbiasedTime Instance { get; } = new UnbiasedTime();
 
     public DateTime Now()
     {
-        return DateTime.Now;
+        return _start.AddSeconds(Time.realtimeSinceStartup);
     }
 }
 

@@ -567,7 +567,8 @@ namespace UnityEngine
         {
             for (int pass = 0; pass < 10; pass++)
             {
-                List<Component> pending = _components.FindAll(c => c._awoken && !c._started && Live(c));
+                // An object destroyed in Awake (a duplicate singleton in a loaded scene) never starts.
+                List<Component> pending = _components.FindAll(c => c._awoken && !c._started && Live(c) && !_destroyQueue.Contains(c.gameObject));
                 if (pending.Count == 0)
                 {
                     return;

@@ -32,6 +32,25 @@ public abstract class CGameTest : IDisposable
         typeof(CSaveGameData).GetField("_inst", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
     }
 
+    /// <summary>
+    /// What the game logs while aAction runs.
+    /// </summary>
+    protected static string Capture(Action aAction)
+    {
+        TextWriter console = Console.Out;
+        StringWriter log = new StringWriter();
+        Console.SetOut(log);
+        try
+        {
+            aAction();
+        }
+        finally
+        {
+            Console.SetOut(console);
+        }
+        return log.ToString();
+    }
+
     protected static void Wait(float aSeconds)
     {
         Commands.Wait(aSeconds);
