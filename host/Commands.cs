@@ -155,19 +155,29 @@ public static class Commands
 
     /// <summary>
     /// Sets the value of the Slider, or the isOn of the Toggle, held in that field of the live
-    /// object of that class.
+    /// object of that class, or on the active object of that name.
     /// </summary>
     public static void Set(string aClassField, string aValue)
     {
         int dot = aClassField.LastIndexOf('.');
-        Component target = Live(aClassField.Substring(0, dot));
-        string name = aClassField.Substring(dot + 1);
-        FieldInfo field = target.GetType().GetField(name, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic);
-        if (field == null)
+        object control;
+        if (dot < 0)
         {
-            throw new MissingFieldException(target.GetType().Name, name);
+            // A control no field holds (a video quality toggle): the one on the active object of that name.
+            GameObject go = GameObject.Find(aClassField);
+            control = go.GetComponent<Slider>() != null ? (object)go.GetComponent<Slider>() : go.GetComponent<Toggle>();
         }
-        object control = field.GetValue(target);
+        else
+        {
+            Component target = Live(aClassField.Substring(0, dot));
+            string name = aClassField.Substring(dot + 1);
+            FieldInfo field = target.GetType().GetField(name, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic);
+            if (field == null)
+            {
+                throw new MissingFieldException(target.GetType().Name, name);
+            }
+            control = field.GetValue(target);
+        }
         if (control is Slider)
         {
             ((Slider)control).value = Number(aValue);
@@ -231,6 +241,14 @@ public static class Commands
             else if (labelPro != null)
             {
                 aText.Append(": ").Append(labelPro.text);
+            }
+            else if (go.GetComponent<Slider>() != null)
+            {
+                aText.Append(": ").Append(go.GetComponent<Slider>().value.ToString(CultureInfo.InvariantCulture));
+            }
+            else if (go.GetComponent<Toggle>() != null)
+            {
+                aText.Append(": ").Append(go.GetComponent<Toggle>().isOn ? "on" : "off");
             }
             aText.AppendLine();
             List(go.transform, aDepth + 1, aText);

@@ -66,18 +66,23 @@ public class Reporter : MonoBehaviour
 }
 
 /// <summary>
-/// The cheat-proof clock plugin: the machine's local time when the clock was first read, moved on by
-/// the frames run since the start (Time.realtimeSinceStartup), so waits let the game's timers pass.
+/// The cheat-proof clock plugin: the machine's local time at the start (or at StandIn.Reset), moved on
+/// by the frames run since (Time.realtimeSinceStartup), so waits let the game's timers pass.
 /// </summary>
 public class UnbiasedTime
 {
-    private static readonly DateTime _start = DateTime.Now;
+    private static DateTime _start = DateTime.Now;
 
     public static UnbiasedTime Instance { get; } = new UnbiasedTime();
 
     public DateTime Now()
     {
         return _start.AddSeconds(Time.realtimeSinceStartup);
+    }
+
+    internal static void ResetState()
+    {
+        _start = DateTime.Now;
     }
 }
 

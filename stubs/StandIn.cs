@@ -712,6 +712,7 @@ namespace UnityEngine
             PlayerPrefs.ResetState();
             Application.ResetState();
             IronSource.ResetState();
+            UnbiasedTime.ResetState();
         }
 
         // ------------------------------------------------------------------ Instantiate

@@ -15,6 +15,42 @@ public class ProgressTests : CGameTest
         }
     }
 
+    static void PlayLevelOneFromTheMenu()
+    {
+        Commands.Load("0");
+        Wait(1f);
+        Commands.Tap(2, 0);
+        Wait(1f);
+        Commands.Press("CCanvasManager.PlayLevel");
+        Wait(3.5f);
+    }
+
+    [Fact]
+    public void ProgressSavedByPlayIsThereAfterARestart()
+    {
+        PlayLevelOneFromTheMenu();
+        foreach (int[] tile in new[] { new[] { 4, 8 }, new[] { 3, 6 }, new[] { 4, 4 }, new[] { 3, 2 }, new[] { 4, 0 } })
+        {
+            Commands.Tap(tile[0], tile[1]);
+            Wait(0.8f);
+        }
+        Wait(4f);
+        Commands.Press("CCanvasManager.GoToMenu");
+        Wait(1f);
+        PlayLevelOneFromTheMenu();
+        Restart();
+
+        Commands.Load("0");
+        Wait(1f);
+        CGameManager menu = Object.FindObjectOfType<CGameManager>();
+        Assert.Equal("StarWon", menu._levelTiles[0]._stars[0].GetComponent<MeshRenderer>().material.name);
+        Assert.False(menu._levelTiles[1]._lock.activeSelf);
+        string screen = Commands.Screen();
+        Assert.Contains("_menuNumberOfHearts: 7", screen);
+        Assert.Contains("_menuNumberOfHorseShoes: 10", screen);
+        Assert.Contains("_heartsTimer: ", screen);
+    }
+
     [Fact]
     public void AnOlderSaveIsCarriedOverWithItsProgress()
     {
