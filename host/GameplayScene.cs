@@ -40,9 +40,10 @@ public class GameplayScene
 
     /// <summary>
     /// Builds the shared parts; the camera and the knight come before CGameManager, whose Start
-    /// reads what theirs set up. The caller adds the chunks and what is on the board.
+    /// reads what theirs set up. The caller adds the chunks and what is on the board; aBeforeManager
+    /// adds what must start before CGameManager (the endless spawners, which its Start fills).
     /// </summary>
-    public static GameplayScene Create(bool aEndless)
+    public static GameplayScene Create(bool aEndless, System.Action<GameplayScene> aBeforeManager = null)
     {
         GameplayScene scene = new GameplayScene();
         Transform prefabs = scene._prefabs = Build.PrefabRoot();
@@ -59,6 +60,10 @@ public class GameplayScene
         scene._hazards = Build.Make<CHazardManager>("HazardManager", null);
         scene._collectibles = Build.Make<CCollectibleManager>("CollectibleManager", null);
         scene._powerUps = Build.Make<CPowerUpManager>("PowerUpManager", null);
+        if (aBeforeManager != null)
+        {
+            aBeforeManager(scene);
+        }
 
         CGameManager manager = scene._manager = Build.Make<CGameManager>("GameManager", null);
         manager._endless = aEndless;
@@ -88,7 +93,8 @@ public class GameplayScene
         time._addedTimeUpgradeSword = new List<Vector3> { new Vector3(0f, 5f, 0f), new Vector3(0f, 30f, 0f), new Vector3(1f, 0f, 0f) };
         time._addedTimeUpgradeIce = new List<Vector3> { new Vector3(0f, 5f, 0f), new Vector3(0f, 30f, 0f), new Vector3(1f, 0f, 0f) };
 
-        Build.Make("AddManager", null, typeof(AddManager));
+        // Kept across loads, as the ad SDK's handlers it subscribes in Start stay subscribed.
+        Build.Make("AddManager", null, typeof(AddManager), typeof(CDontDestroyOnLoad));
         CTransitionManager transition = Build.Make<CTransitionManager>("TransitionManager", null);
         Build.Fill(transition, transition.transform, false);
         return scene;

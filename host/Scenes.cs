@@ -8,6 +8,7 @@ public static class Scenes
     public static void RegisterAll()
     {
         StandIn.RegisterScene(0, "Menu", MenuScene.Create);
+        StandIn.RegisterScene(EndlessScene.BuildIndex, "Endless", EndlessScene.Create);
 
         // The other scenes register here, each builder in its own file:
         // 1 endless (EndlessScene.cs), 3 + n level n (LevelScene.cs), the old scenes (OldScenes.cs).
