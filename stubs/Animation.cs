@@ -56,18 +56,9 @@ namespace UnityEngine
             return _parameters.TryGetValue(aName, out value) && value is int ? (int)value : 0;
         }
 
-        public void SetFloat(string aName, float aValue)
-        {
-            _parameters[aName] = aValue;
-        }
-
         public void SetTrigger(string aName)
         {
             Fire(aName);
-        }
-
-        public void ResetTrigger(string aName)
-        {
         }
 
         public void Play(string aState)
@@ -95,11 +86,6 @@ namespace UnityEngine
 
     public class Animation : Behaviour
     {
-        public bool Play()
-        {
-            return true;
-        }
-
         public bool Play(string aAnimation)
         {
             return true;

@@ -50,30 +50,6 @@ namespace UnityEngine
             }
         }
 
-        public int length { get { return _keys.Length; } }
-
-        public Keyframe this[int aIndex] { get { return _keys[aIndex]; } }
-
-        public int AddKey(float aTime, float aValue)
-        {
-            return AddKey(new Keyframe(aTime, aValue));
-        }
-
-        public int AddKey(Keyframe aKey)
-        {
-            int index = 0;
-            while (index < _keys.Length && _keys[index].time < aKey.time)
-            {
-                index++;
-            }
-            Keyframe[] grown = new Keyframe[_keys.Length + 1];
-            Array.Copy(_keys, 0, grown, 0, index);
-            grown[index] = aKey;
-            Array.Copy(_keys, index, grown, index + 1, _keys.Length - index);
-            _keys = grown;
-            return index;
-        }
-
         public float Evaluate(float aTime)
         {
             if (_keys.Length == 0)
@@ -106,17 +82,6 @@ namespace UnityEngine
             float s3 = s2 * s;
             return (2f * s3 - 3f * s2 + 1f) * k0.value + (s3 - 2f * s2 + s) * dt * k0.outTangent
                 + (-2f * s3 + 3f * s2) * k1.value + (s3 - s2) * dt * k1.inTangent;
-        }
-
-        public static AnimationCurve Linear(float aTimeStart, float aValueStart, float aTimeEnd, float aValueEnd)
-        {
-            float slope = aTimeEnd != aTimeStart ? (aValueEnd - aValueStart) / (aTimeEnd - aTimeStart) : 0f;
-            return new AnimationCurve(new Keyframe(aTimeStart, aValueStart, 0f, slope), new Keyframe(aTimeEnd, aValueEnd, slope, 0f));
-        }
-
-        public static AnimationCurve EaseInOut(float aTimeStart, float aValueStart, float aTimeEnd, float aValueEnd)
-        {
-            return new AnimationCurve(new Keyframe(aTimeStart, aValueStart), new Keyframe(aTimeEnd, aValueEnd));
         }
     }
 }

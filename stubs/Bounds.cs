@@ -19,62 +19,21 @@ namespace UnityEngine
         public Vector3 center
         {
             get { return _center; }
-            set { _center = value; }
-        }
-
-        public Vector3 extents
-        {
-            get { return _extents; }
-            set { _extents = value; }
         }
 
         public Vector3 size
         {
             get { return _extents * 2f; }
-            set { _extents = value * 0.5f; }
         }
 
         public Vector3 min
         {
             get { return _center - _extents; }
-            set { SetMinMax(value, max); }
         }
 
         public Vector3 max
         {
             get { return _center + _extents; }
-            set { SetMinMax(min, value); }
-        }
-
-        public void SetMinMax(Vector3 aMin, Vector3 aMax)
-        {
-            _extents = (aMax - aMin) * 0.5f;
-            _center = aMin + _extents;
-        }
-
-        public bool Contains(Vector3 aPoint)
-        {
-            Vector3 lo = min;
-            Vector3 hi = max;
-            return aPoint.x >= lo.x && aPoint.x <= hi.x && aPoint.y >= lo.y && aPoint.y <= hi.y
-                && aPoint.z >= lo.z && aPoint.z <= hi.z;
-        }
-
-        public void Encapsulate(Vector3 aPoint)
-        {
-            SetMinMax(Vector3.Min(min, aPoint), Vector3.Max(max, aPoint));
-        }
-
-        public void Encapsulate(Bounds aBounds)
-        {
-            Encapsulate(aBounds.min);
-            Encapsulate(aBounds.max);
-        }
-
-        public bool IntersectRay(Ray aRay)
-        {
-            float distance;
-            return IntersectRay(aRay, out distance);
         }
 
         // Slab test. The distance is to the entry point along the ray: negative when the origin is inside.

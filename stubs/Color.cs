@@ -20,39 +20,17 @@ namespace UnityEngine
             a = aA;
         }
 
-        public Color(float aR, float aG, float aB) : this(aR, aG, aB, 1f)
-        {
-        }
-
         public static Color white { get { return new Color(1f, 1f, 1f, 1f); } }
         public static Color black { get { return new Color(0f, 0f, 0f, 1f); } }
         public static Color red { get { return new Color(1f, 0f, 0f, 1f); } }
-        public static Color green { get { return new Color(0f, 1f, 0f, 1f); } }
-        public static Color blue { get { return new Color(0f, 0f, 1f, 1f); } }
         public static Color yellow { get { return new Color(1f, 0.92156863f, 0.015686275f, 1f); } }
-        public static Color cyan { get { return new Color(0f, 1f, 1f, 1f); } }
         public static Color magenta { get { return new Color(1f, 0f, 1f, 1f); } }
-        public static Color gray { get { return new Color(0.5f, 0.5f, 0.5f, 1f); } }
-        public static Color grey { get { return gray; } }
-        public static Color clear { get { return new Color(0f, 0f, 0f, 0f); } }
 
         public static Color Lerp(Color aA, Color aB, float aT)
         {
             aT = Mathf.Clamp01(aT);
             return new Color(aA.r + (aB.r - aA.r) * aT, aA.g + (aB.g - aA.g) * aT, aA.b + (aB.b - aA.b) * aT, aA.a + (aB.a - aA.a) * aT);
         }
-
-        public static Color operator +(Color aA, Color aB) { return new Color(aA.r + aB.r, aA.g + aB.g, aA.b + aB.b, aA.a + aB.a); }
-        public static Color operator -(Color aA, Color aB) { return new Color(aA.r - aB.r, aA.g - aB.g, aA.b - aB.b, aA.a - aB.a); }
-        public static Color operator *(Color aA, Color aB) { return new Color(aA.r * aB.r, aA.g * aB.g, aA.b * aB.b, aA.a * aB.a); }
-        public static Color operator *(Color aA, float aB) { return new Color(aA.r * aB, aA.g * aB, aA.b * aB, aA.a * aB); }
-        public static Color operator *(float aB, Color aA) { return aA * aB; }
-        public static Color operator /(Color aA, float aB) { return new Color(aA.r / aB, aA.g / aB, aA.b / aB, aA.a / aB); }
-        public static bool operator ==(Color aA, Color aB) { return (Vector4)aA == (Vector4)aB; }
-        public static bool operator !=(Color aA, Color aB) { return !(aA == aB); }
-
-        public static implicit operator Vector4(Color aC) { return new Vector4(aC.r, aC.g, aC.b, aC.a); }
-        public static implicit operator Color(Vector4 aV) { return new Color(aV.x, aV.y, aV.z, aV.w); }
 
         public override bool Equals(object aOther)
         {
@@ -89,16 +67,6 @@ namespace UnityEngine
         public static implicit operator Color(Color32 aC)
         {
             return new Color(aC.r / 255f, aC.g / 255f, aC.b / 255f, aC.a / 255f);
-        }
-
-        public static implicit operator Color32(Color aC)
-        {
-            return new Color32(ToByte(aC.r), ToByte(aC.g), ToByte(aC.b), ToByte(aC.a));
-        }
-
-        private static byte ToByte(float aF)
-        {
-            return (byte)MathF.Round(Mathf.Clamp01(aF) * 255f);
         }
 
         public override string ToString()

@@ -1,5 +1,4 @@
 // Stand-in for UnityEngine.Component, Behaviour and MonoBehaviour: the component side of objects, coroutines and Invoke.
-using System;
 using System.Collections;
 
 namespace UnityEngine
@@ -7,7 +6,6 @@ namespace UnityEngine
     public class Component : Object
     {
         internal GameObject _gameObject;
-        internal readonly int _serial = StandIn.NextSerial();
         internal bool _awoken;
         internal bool _enabledCalled;
         internal bool _started;
@@ -22,12 +20,6 @@ namespace UnityEngine
             get { return _gameObject.transform; }
         }
 
-        public string tag
-        {
-            get { return _gameObject.tag; }
-            set { _gameObject.tag = value; }
-        }
-
         internal virtual bool IsEnabled
         {
             get { return true; }
@@ -38,24 +30,9 @@ namespace UnityEngine
             return _gameObject.GetComponent<T>();
         }
 
-        public Component GetComponent(Type aType)
-        {
-            return _gameObject.GetComponent(aType);
-        }
-
-        public T[] GetComponents<T>()
-        {
-            return _gameObject.GetComponents<T>();
-        }
-
         public T GetComponentInChildren<T>()
         {
             return _gameObject.GetComponentInChildren<T>();
-        }
-
-        public T GetComponentInChildren<T>(bool aIncludeInactive)
-        {
-            return _gameObject.GetComponentInChildren<T>(aIncludeInactive);
         }
 
         public T[] GetComponentsInChildren<T>()
@@ -63,29 +40,9 @@ namespace UnityEngine
             return _gameObject.GetComponentsInChildren<T>();
         }
 
-        public T[] GetComponentsInChildren<T>(bool aIncludeInactive)
-        {
-            return _gameObject.GetComponentsInChildren<T>(aIncludeInactive);
-        }
-
-        public T GetComponentInParent<T>()
-        {
-            return _gameObject.GetComponentInParent<T>();
-        }
-
         public bool CompareTag(string aTag)
         {
             return _gameObject.tag == aTag;
-        }
-
-        public void SendMessage(string aMethod)
-        {
-            _gameObject.SendMessage(aMethod);
-        }
-
-        public void SendMessage(string aMethod, object aValue)
-        {
-            _gameObject.SendMessage(aMethod, aValue);
         }
     }
 
@@ -111,11 +68,6 @@ namespace UnityEngine
         {
             get { return _enabled; }
         }
-
-        public bool isActiveAndEnabled
-        {
-            get { return _enabled && _gameObject.activeInHierarchy; }
-        }
     }
 
     public class MonoBehaviour : Behaviour
@@ -125,24 +77,9 @@ namespace UnityEngine
             return StandIn.StartRoutine(this, aRoutine);
         }
 
-        public Coroutine StartCoroutine(string aMethod)
-        {
-            return StartCoroutine((IEnumerator)StandIn.FindMessage(GetType(), aMethod).Invoke(this, null));
-        }
-
         public void StopCoroutine(Coroutine aRoutine)
         {
             StandIn.StopRoutine(aRoutine);
-        }
-
-        public void StopCoroutine(IEnumerator aRoutine)
-        {
-            StandIn.StopRoutine(this, aRoutine);
-        }
-
-        public void StopAllCoroutines()
-        {
-            StandIn.StopRoutines(this);
         }
 
         public void Invoke(string aMethod, float aDelay)
@@ -151,11 +88,6 @@ namespace UnityEngine
             {
                 StandIn.Call(this, StandIn.FindMessage(GetType(), aMethod), null);
             });
-        }
-
-        public void CancelInvoke()
-        {
-            StandIn.CancelSchedules(this);
         }
 
         public static void print(object aMessage)

@@ -27,14 +27,6 @@ namespace UnityEngine
             StandIn.Register(this);
         }
 
-        public GameObject(string aName, params Type[] aComponents) : this(aName)
-        {
-            foreach (Type type in aComponents)
-            {
-                AddComponent(type);
-            }
-        }
-
         internal GameObject(string aName, bool aUnregistered)
         {
             name = aName;
@@ -51,11 +43,6 @@ namespace UnityEngine
         public Transform transform
         {
             get { return _transform; }
-        }
-
-        public GameObject gameObject
-        {
-            get { return this; }
         }
 
         public T AddComponent<T>() where T : Component
@@ -190,11 +177,6 @@ namespace UnityEngine
             }
         }
 
-        public bool CompareTag(string aTag)
-        {
-            return tag == aTag;
-        }
-
         public void SendMessage(string aMethod)
         {
             SendMessage(aMethod, null);
@@ -224,12 +206,6 @@ namespace UnityEngine
                 }
             }
             return list.ToArray();
-        }
-
-        public static GameObject FindWithTag(string aTag)
-        {
-            GameObject[] all = FindGameObjectsWithTag(aTag);
-            return all.Length > 0 ? all[0] : null;
         }
 
         public static GameObject Find(string aName)

@@ -47,7 +47,6 @@ namespace UnityEngine
         private static readonly List<Touch> _touches = new List<Touch>();
         private static readonly HashSet<KeyCode> _keysHeld = new HashSet<KeyCode>();
         private static readonly HashSet<KeyCode> _keysDown = new HashSet<KeyCode>();
-        private static readonly HashSet<KeyCode> _keysUp = new HashSet<KeyCode>();
         private static Vector3 _mousePosition;
         private static bool _mouseHeld;
         private static bool _mouseDown;
@@ -98,11 +97,6 @@ namespace UnityEngine
             return _keysHeld.Contains(aKey);
         }
 
-        public static bool GetKeyUp(KeyCode aKey)
-        {
-            return _keysUp.Contains(aKey);
-        }
-
         public static float GetAxis(string aAxis)
         {
             if (aAxis != "Horizontal")
@@ -128,7 +122,6 @@ namespace UnityEngine
             _mouseDown = false;
             _mouseUp = false;
             _keysDown.Clear();
-            _keysUp.Clear();
             _touches.RemoveAll(t => t.phase == TouchPhase.Ended || t.phase == TouchPhase.Canceled);
             for (int i = 0; i < _touches.Count; i++)
             {
@@ -165,7 +158,6 @@ namespace UnityEngine
             else
             {
                 _keysHeld.Remove(aKey);
-                _keysUp.Add(aKey);
             }
         }
 
@@ -192,7 +184,6 @@ namespace UnityEngine
             _touches.Clear();
             _keysHeld.Clear();
             _keysDown.Clear();
-            _keysUp.Clear();
             _mousePosition = Vector3.zero;
             _mouseHeld = _mouseDown = _mouseUp = false;
         }

@@ -62,25 +62,6 @@ namespace UnityEngine
             this[3, aColumn] = aValue.w;
         }
 
-        public Vector3 MultiplyPoint(Vector3 aPoint)
-        {
-            Vector4 r = this * new Vector4(aPoint.x, aPoint.y, aPoint.z, 1f);
-            return new Vector3(r.x, r.y, r.z) / r.w;
-        }
-
-        public Vector3 MultiplyPoint3x4(Vector3 aPoint)
-        {
-            return MultiplyVector(aPoint) + new Vector3(m03, m13, m23);
-        }
-
-        public Vector3 MultiplyVector(Vector3 aVector)
-        {
-            return new Vector3(
-                m00 * aVector.x + m01 * aVector.y + m02 * aVector.z,
-                m10 * aVector.x + m11 * aVector.y + m12 * aVector.z,
-                m20 * aVector.x + m21 * aVector.y + m22 * aVector.z);
-        }
-
         public Matrix4x4 inverse
         {
             get
@@ -156,13 +137,6 @@ namespace UnityEngine
                 }
             }
             return m;
-        }
-
-        public static Vector4 operator *(Matrix4x4 aM, Vector4 aV)
-        {
-            return new Vector4(
-                Vector4.Dot(aM.GetRow(0), aV), Vector4.Dot(aM.GetRow(1), aV),
-                Vector4.Dot(aM.GetRow(2), aV), Vector4.Dot(aM.GetRow(3), aV));
         }
     }
 }

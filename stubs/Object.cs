@@ -29,11 +29,6 @@ namespace UnityEngine
             }
         }
 
-        public int GetInstanceID()
-        {
-            return _id;
-        }
-
         public static implicit operator bool(Object aObject)
         {
             return !ReferenceEquals(aObject, null) && !aObject._destroyed;
@@ -93,11 +88,6 @@ namespace UnityEngine
             {
                 StandIn.QueueDestroy(aObject);
             }
-        }
-
-        public static void DestroyImmediate(Object aObject)
-        {
-            StandIn.DestroyNow(aObject);
         }
 
         public static void DontDestroyOnLoad(Object aObject)

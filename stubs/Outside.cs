@@ -1,6 +1,5 @@
 // Stand-ins for the outside services and plugins the game calls: analytics, in-app purchases, the world-bending shader controller, the log viewer, the cheat-proof clock and the easing helper.
 using System;
-using System.Collections.Generic;
 using UnityEngine;
 
 /// <summary>The analytics service: prints each event with its value.</summary>
@@ -40,28 +39,11 @@ public class BendControllerRadial : MonoBehaviour
     }
 }
 
-/// <summary>The in-game log viewer: keeps the lines logged since it started; there is no screen to draw them on.</summary>
+/// <summary>The in-game log viewer: there is no screen to draw it on.</summary>
 public class Reporter : MonoBehaviour
 {
-    private readonly List<string> _lines = new List<string>();
-
-    public IReadOnlyList<string> Lines
-    {
-        get { return _lines; }
-    }
-
     public void OnGUIDraw()
     {
-    }
-
-    private void Awake()
-    {
-        Debug.Logged += _lines.Add;
-    }
-
-    private void OnDestroy()
-    {
-        Debug.Logged -= _lines.Add;
     }
 }
 

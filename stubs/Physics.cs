@@ -10,7 +10,6 @@ namespace UnityEngine
         public bool enabled
         {
             get { return _enabled; }
-            set { _enabled = value; }
         }
 
         internal virtual Bounds WorldBounds
@@ -39,13 +38,7 @@ namespace UnityEngine
     public struct RaycastHit
     {
         public Collider collider;
-        public Vector3 point;
         public float distance;
-
-        public Transform transform
-        {
-            get { return collider == null ? null : collider.transform; }
-        }
     }
 
     public static class Physics
@@ -71,7 +64,7 @@ namespace UnityEngine
                 float distance;
                 if (collider.enabled && collider.WorldBounds.IntersectRay(aRay, out distance) && distance >= 0f && distance <= aDistance)
                 {
-                    hits.Add(new RaycastHit { collider = collider, distance = distance, point = aRay.GetPoint(distance) });
+                    hits.Add(new RaycastHit { collider = collider, distance = distance });
                 }
             }
             hits.Sort((a, b) => a.distance.CompareTo(b.distance));

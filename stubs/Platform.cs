@@ -1,4 +1,4 @@
-// Stand-in for Unity's Debug log and Application (data folder, network reachability, quit).
+// Stand-in for Unity's Debug log and Application (data folder, network reachability).
 using System;
 using System.IO;
 
@@ -6,29 +6,10 @@ namespace UnityEngine
 {
     public static class Debug
     {
-        /// <summary>Every logged line, for listeners such as the Reporter stand-in.</summary>
-        internal static event Action<string> Logged;
-
         public static void Log(object aMessage)
         {
             string line = Convert.ToString(aMessage);
             Console.WriteLine(line);
-            Logged?.Invoke(line);
-        }
-
-        public static void LogWarning(object aMessage)
-        {
-            Log(aMessage);
-        }
-
-        public static void LogError(object aMessage)
-        {
-            Log(aMessage);
-        }
-
-        public static void LogFormat(string aFormat, params object[] aArgs)
-        {
-            Log(string.Format(aFormat, aArgs));
         }
     }
 
@@ -57,11 +38,6 @@ namespace UnityEngine
                 Directory.CreateDirectory(path);
                 return path;
             }
-        }
-
-        public static void Quit()
-        {
-            Console.WriteLine("Application.Quit");
         }
 
         internal static void ResetState()

@@ -77,12 +77,6 @@ namespace UnityEngine
             return Values.ContainsKey(aKey);
         }
 
-        public static void DeleteKey(string aKey)
-        {
-            Values.Remove(aKey);
-            Save();
-        }
-
         public static void DeleteAll()
         {
             Values.Clear();

@@ -86,12 +86,6 @@ namespace UnityEngine
             return aA.x * aB.x + aA.y * aB.y + aA.z * aB.z + aA.w * aB.w;
         }
 
-        public static float Angle(Quaternion aA, Quaternion aB)
-        {
-            float dot = MathF.Min(MathF.Abs(Dot(aA, aB)), 1f);
-            return dot > 0.999999f ? 0f : MathF.Acos(dot) * 2f * Mathf.Rad2Deg;
-        }
-
         public static Quaternion Lerp(Quaternion aA, Quaternion aB, float aT)
         {
             aT = Mathf.Clamp01(aT);
@@ -99,76 +93,6 @@ namespace UnityEngine
             float t = aT * sign;
             return Normalize(new Quaternion(aA.x * (1f - aT) + aB.x * t, aA.y * (1f - aT) + aB.y * t,
                 aA.z * (1f - aT) + aB.z * t, aA.w * (1f - aT) + aB.w * t));
-        }
-
-        public static Quaternion Slerp(Quaternion aA, Quaternion aB, float aT)
-        {
-            aT = Mathf.Clamp01(aT);
-            float dot = Dot(aA, aB);
-            if (dot < 0f)
-            {
-                aB = new Quaternion(-aB.x, -aB.y, -aB.z, -aB.w);
-                dot = -dot;
-            }
-            if (dot > 0.9995f)
-            {
-                return Lerp(aA, aB, aT);
-            }
-            float angle = MathF.Acos(dot);
-            float sin = MathF.Sin(angle);
-            float wa = MathF.Sin((1f - aT) * angle) / sin;
-            float wb = MathF.Sin(aT * angle) / sin;
-            return Normalize(new Quaternion(aA.x * wa + aB.x * wb, aA.y * wa + aB.y * wb,
-                aA.z * wa + aB.z * wb, aA.w * wa + aB.w * wb));
-        }
-
-        public static Quaternion LookRotation(Vector3 aForward)
-        {
-            return LookRotation(aForward, Vector3.up);
-        }
-
-        public static Quaternion LookRotation(Vector3 aForward, Vector3 aUp)
-        {
-            Vector3 fwd = aForward.normalized;
-            if (fwd == Vector3.zero)
-            {
-                return identity;
-            }
-            Vector3 right = Vector3.Cross(aUp, fwd).normalized;
-            if (right == Vector3.zero)
-            {
-                // Up is along forward: keep the world's up, or else the world's right, as the side.
-                right = Vector3.Cross(Vector3.up, fwd).normalized;
-                if (right == Vector3.zero)
-                {
-                    right = Vector3.right;
-                }
-            }
-            Vector3 up = Vector3.Cross(fwd, right);
-            return FromAxes(right, up, fwd);
-        }
-
-        // The rotation whose matrix has the given columns (standard trace method).
-        private static Quaternion FromAxes(Vector3 aX, Vector3 aY, Vector3 aZ)
-        {
-            float trace = aX.x + aY.y + aZ.z;
-            if (trace > 0f)
-            {
-                float s = MathF.Sqrt(trace + 1f) * 2f;
-                return new Quaternion((aY.z - aZ.y) / s, (aZ.x - aX.z) / s, (aX.y - aY.x) / s, 0.25f * s);
-            }
-            if (aX.x > aY.y && aX.x > aZ.z)
-            {
-                float s = MathF.Sqrt(1f + aX.x - aY.y - aZ.z) * 2f;
-                return new Quaternion(0.25f * s, (aY.x + aX.y) / s, (aZ.x + aX.z) / s, (aY.z - aZ.y) / s);
-            }
-            if (aY.y > aZ.z)
-            {
-                float s = MathF.Sqrt(1f + aY.y - aX.x - aZ.z) * 2f;
-                return new Quaternion((aY.x + aX.y) / s, 0.25f * s, (aZ.y + aY.z) / s, (aZ.x - aX.z) / s);
-            }
-            float s2 = MathF.Sqrt(1f + aZ.z - aX.x - aY.y) * 2f;
-            return new Quaternion((aZ.x + aX.z) / s2, (aZ.y + aY.z) / s2, 0.25f * s2, (aX.y - aY.x) / s2);
         }
 
         private static Quaternion Normalize(Quaternion aQ)
@@ -196,9 +120,6 @@ namespace UnityEngine
             Vector3 t = Vector3.Cross(axis, aV) * 2f;
             return aV + t * aQ.w + Vector3.Cross(axis, t);
         }
-
-        public static bool operator ==(Quaternion aA, Quaternion aB) { return Dot(aA, aB) > 0.999999f; }
-        public static bool operator !=(Quaternion aA, Quaternion aB) { return !(aA == aB); }
 
         public override bool Equals(object aOther)
         {

@@ -79,7 +79,6 @@ namespace UnityEngine
                 }
                 return _mesh;
             }
-            set { _mesh = value; }
         }
     }
 

@@ -1,13 +1,11 @@
 // Stand-in for UnityEngine.Social, the sign-in service (achievements, leaderboards): nobody is signed in, so every report fails.
 using System;
-using UnityEngine.SocialPlatforms;
 
 namespace UnityEngine.SocialPlatforms
 {
+    // Only so that the namespace the game's scripts import exists.
     public interface ILocalUser
     {
-        bool authenticated { get; }
-        void Authenticate(Action<bool> aCallback);
     }
 }
 
@@ -15,21 +13,6 @@ namespace UnityEngine
 {
     public static class Social
     {
-        private class LocalUser : ILocalUser
-        {
-            public bool authenticated
-            {
-                get { return false; }
-            }
-
-            public void Authenticate(Action<bool> aCallback)
-            {
-                aCallback(false);
-            }
-        }
-
-        public static ILocalUser localUser { get; } = new LocalUser();
-
         public static void ReportProgress(string aAchievementId, double aProgress, Action<bool> aCallback)
         {
             aCallback(false);
@@ -38,11 +21,6 @@ namespace UnityEngine
         public static void ReportScore(long aScore, string aBoard, Action<bool> aCallback)
         {
             aCallback(false);
-        }
-
-        public static void ShowAchievementsUI()
-        {
-            Console.WriteLine("Social.ShowAchievementsUI: nobody is signed in");
         }
 
         public static void ShowLeaderboardUI()

@@ -21,7 +21,6 @@ namespace UnityEngine
         {
             public MonoBehaviour _owner;
             public readonly Stack<IEnumerator> _stack = new Stack<IEnumerator>();
-            public IEnumerator _first;
             public Coroutine _handle;
             public Wait _wait;
             public float _until;
@@ -38,7 +37,7 @@ namespace UnityEngine
 
         private sealed class Messages
         {
-            public MethodInfo _awake, _onEnable, _onDisable, _start, _update, _lateUpdate, _onGUI, _onPreCull, _onDestroy, _onLevelWasLoaded;
+            public MethodInfo _awake, _onEnable, _onDisable, _start, _update, _lateUpdate, _onGUI, _onPreCull, _onDestroy;
         }
 
         private static readonly List<GameObject> _objects = new List<GameObject>();
@@ -50,16 +49,10 @@ namespace UnityEngine
         private static readonly Dictionary<Type, Messages> _messageCache = new Dictionary<Type, Messages>();
         private static readonly Dictionary<string, MethodInfo> _methodCache = new Dictionary<string, MethodInfo>();
         private static readonly object Skip = new object();
-        private static int _serial;
         private static bool _building;
         private static int _requestedScene = -1;
         internal static int _sceneIndex = -1;
         internal static string _sceneName = "";
-
-        internal static int NextSerial()
-        {
-            return ++_serial;
-        }
 
         // ------------------------------------------------------------------ registry
 
@@ -145,7 +138,6 @@ namespace UnityEngine
                     _onGUI = FindMessage(aType, "OnGUI"),
                     _onPreCull = FindMessage(aType, "OnPreCull"),
                     _onDestroy = FindMessage(aType, "OnDestroy"),
-                    _onLevelWasLoaded = FindMessage(aType, "OnLevelWasLoaded"),
                 };
                 _messageCache[aType] = messages;
             }
@@ -368,7 +360,7 @@ namespace UnityEngine
                 Console.WriteLine("Coroutine couldn't be started because the game object '" + (aOwner ? aOwner.name : "?") + "' is inactive!");
                 return null;
             }
-            Routine routine = new Routine { _owner = aOwner, _first = aRoutine, _handle = new Coroutine() };
+            Routine routine = new Routine { _owner = aOwner, _handle = new Coroutine() };
             routine._stack.Push(aRoutine);
             _routines.Add(routine);
             Advance(routine);
@@ -470,17 +462,6 @@ namespace UnityEngine
             foreach (Routine routine in _routines.ToArray())
             {
                 if (routine._handle == aHandle)
-                {
-                    Finish(routine);
-                }
-            }
-        }
-
-        internal static void StopRoutine(MonoBehaviour aOwner, IEnumerator aRoutine)
-        {
-            foreach (Routine routine in _routines.ToArray())
-            {
-                if (routine._owner == aOwner && routine._first == aRoutine)
                 {
                     Finish(routine);
                 }
@@ -632,11 +613,6 @@ namespace UnityEngine
                 }
             }
             return -1;
-        }
-
-        internal static string NameOf(int aBuildIndex)
-        {
-            return _scenes.ContainsKey(aBuildIndex) ? _scenes[aBuildIndex].Key : null;
         }
 
         /// <summary>Loads a scene at once by build index, as the player's first scene or the editor's play of one scene.</summary>

@@ -5,7 +5,6 @@ namespace UnityEngine
     {
         public static float deltaTime;
         public static float time;
-        public static float unscaledDeltaTime;
         public static float unscaledTime;
         public static float timeScale = 1f;
         public static float fixedDeltaTime = 0.02f;
@@ -18,7 +17,6 @@ namespace UnityEngine
 
         internal static void Advance(float aDelta)
         {
-            unscaledDeltaTime = aDelta;
             unscaledTime += aDelta;
             deltaTime = aDelta * timeScale;
             time += deltaTime;
@@ -27,7 +25,7 @@ namespace UnityEngine
 
         internal static void ResetState()
         {
-            deltaTime = time = unscaledDeltaTime = unscaledTime = 0f;
+            deltaTime = time = unscaledTime = 0f;
             timeScale = 1f;
             frameCount = 0;
         }

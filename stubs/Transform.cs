@@ -4,12 +4,6 @@ using System.Collections.Generic;
 
 namespace UnityEngine
 {
-    public enum Space
-    {
-        World,
-        Self
-    }
-
     public class Transform : Component, IEnumerable
     {
         internal readonly List<Transform> _children = new List<Transform>();
@@ -38,32 +32,6 @@ namespace UnityEngine
         public Transform GetChild(int aIndex)
         {
             return _children[aIndex];
-        }
-
-        public int GetSiblingIndex()
-        {
-            return _parent == null ? 0 : _parent._children.IndexOf(this);
-        }
-
-        public void SetAsLastSibling()
-        {
-            if (_parent != null)
-            {
-                _parent._children.Remove(this);
-                _parent._children.Add(this);
-            }
-        }
-
-        public Transform Find(string aName)
-        {
-            foreach (Transform child in _children)
-            {
-                if (child.name == aName)
-                {
-                    return child;
-                }
-            }
-            return null;
         }
 
         public IEnumerator GetEnumerator()
@@ -151,17 +119,6 @@ namespace UnityEngine
         public Vector3 forward
         {
             get { return rotation * Vector3.forward; }
-            set { rotation = Quaternion.LookRotation(value); }
-        }
-
-        public Vector3 right
-        {
-            get { return rotation * Vector3.right; }
-        }
-
-        public Vector3 up
-        {
-            get { return rotation * Vector3.up; }
         }
 
         public Vector3 TransformPoint(Vector3 aPoint)
@@ -177,31 +134,6 @@ namespace UnityEngine
             return new Vector3(Div(unrotated.x, localScale.x), Div(unrotated.y, localScale.y), Div(unrotated.z, localScale.z));
         }
 
-        public Vector3 TransformDirection(Vector3 aDirection)
-        {
-            return rotation * aDirection;
-        }
-
-        public Vector3 InverseTransformDirection(Vector3 aDirection)
-        {
-            return Quaternion.Inverse(rotation) * aDirection;
-        }
-
-        public void Translate(Vector3 aOffset)
-        {
-            Translate(aOffset, Space.Self);
-        }
-
-        public void Translate(Vector3 aOffset, Space aSpace)
-        {
-            position += aSpace == Space.Self ? rotation * aOffset : aOffset;
-        }
-
-        public void Translate(float aX, float aY, float aZ)
-        {
-            Translate(new Vector3(aX, aY, aZ));
-        }
-
         public void Rotate(Vector3 aEuler)
         {
             localRotation = localRotation * Quaternion.Euler(aEuler);
@@ -211,30 +143,9 @@ namespace UnityEngine
         {
             Rotate(new Vector3(aX, aY, aZ));
         }
-
-        public void Rotate(Vector3 aAxis, float aAngle)
-        {
-            localRotation = localRotation * Quaternion.AngleAxis(aAngle, aAxis);
-        }
-
-        public void LookAt(Transform aTarget)
-        {
-            LookAt(aTarget.position);
-        }
-
-        public void LookAt(Vector3 aPoint)
-        {
-            Vector3 direction = aPoint - position;
-            if (direction.sqrMagnitude > 0f)
-            {
-                rotation = Quaternion.LookRotation(direction);
-            }
-        }
     }
 
     public class RectTransform : Transform
     {
-        public Vector2 anchoredPosition;
-        public Vector2 sizeDelta;
     }
 }

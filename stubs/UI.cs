@@ -15,11 +15,6 @@ namespace UnityEngine.Events
             _listeners.Add(aCall);
         }
 
-        public void RemoveAllListeners()
-        {
-            _listeners.Clear();
-        }
-
         public void Invoke()
         {
             foreach (UnityAction call in _listeners.ToArray())

@@ -18,17 +18,10 @@ namespace UnityEngine
             z = aZ;
         }
 
-        public Vector3(float aX, float aY) : this(aX, aY, 0f)
-        {
-        }
-
         public static Vector3 zero { get { return new Vector3(0f, 0f, 0f); } }
         public static Vector3 one { get { return new Vector3(1f, 1f, 1f); } }
         public static Vector3 up { get { return new Vector3(0f, 1f, 0f); } }
-        public static Vector3 down { get { return new Vector3(0f, -1f, 0f); } }
         public static Vector3 forward { get { return new Vector3(0f, 0f, 1f); } }
-        public static Vector3 back { get { return new Vector3(0f, 0f, -1f); } }
-        public static Vector3 left { get { return new Vector3(-1f, 0f, 0f); } }
         public static Vector3 right { get { return new Vector3(1f, 0f, 0f); } }
 
         public float this[int aIndex]
@@ -46,11 +39,6 @@ namespace UnityEngine
         public float magnitude { get { return MathF.Sqrt(sqrMagnitude); } }
         public Vector3 normalized { get { return Normalize(this); } }
 
-        public void Normalize()
-        {
-            this = Normalize(this);
-        }
-
         public static Vector3 Normalize(Vector3 aValue)
         {
             float mag = aValue.magnitude;
@@ -67,24 +55,9 @@ namespace UnityEngine
             return new Vector3(aA.y * aB.z - aA.z * aB.y, aA.z * aB.x - aA.x * aB.z, aA.x * aB.y - aA.y * aB.x);
         }
 
-        public static float Distance(Vector3 aA, Vector3 aB)
-        {
-            return (aA - aB).magnitude;
-        }
-
         public static Vector3 Scale(Vector3 aA, Vector3 aB)
         {
             return new Vector3(aA.x * aB.x, aA.y * aB.y, aA.z * aB.z);
-        }
-
-        public static Vector3 Min(Vector3 aA, Vector3 aB)
-        {
-            return new Vector3(MathF.Min(aA.x, aB.x), MathF.Min(aA.y, aB.y), MathF.Min(aA.z, aB.z));
-        }
-
-        public static Vector3 Max(Vector3 aA, Vector3 aB)
-        {
-            return new Vector3(MathF.Max(aA.x, aB.x), MathF.Max(aA.y, aB.y), MathF.Max(aA.z, aB.z));
         }
 
         public static Vector3 Lerp(Vector3 aA, Vector3 aB, float aT)
@@ -95,17 +68,6 @@ namespace UnityEngine
         public static Vector3 LerpUnclamped(Vector3 aA, Vector3 aB, float aT)
         {
             return new Vector3(aA.x + (aB.x - aA.x) * aT, aA.y + (aB.y - aA.y) * aT, aA.z + (aB.z - aA.z) * aT);
-        }
-
-        public static Vector3 MoveTowards(Vector3 aCurrent, Vector3 aTarget, float aMaxDelta)
-        {
-            Vector3 delta = aTarget - aCurrent;
-            float dist = delta.magnitude;
-            if (dist <= aMaxDelta || dist == 0f)
-            {
-                return aTarget;
-            }
-            return aCurrent + delta / dist * aMaxDelta;
         }
 
         // Turns the direction along the arc between the two and lerps the length.
@@ -134,10 +96,7 @@ namespace UnityEngine
         public static Vector3 operator -(Vector3 aA, Vector3 aB) { return new Vector3(aA.x - aB.x, aA.y - aB.y, aA.z - aB.z); }
         public static Vector3 operator -(Vector3 aA) { return new Vector3(-aA.x, -aA.y, -aA.z); }
         public static Vector3 operator *(Vector3 aA, float aD) { return new Vector3(aA.x * aD, aA.y * aD, aA.z * aD); }
-        public static Vector3 operator *(float aD, Vector3 aA) { return new Vector3(aA.x * aD, aA.y * aD, aA.z * aD); }
         public static Vector3 operator /(Vector3 aA, float aD) { return new Vector3(aA.x / aD, aA.y / aD, aA.z / aD); }
-        public static bool operator ==(Vector3 aA, Vector3 aB) { return (aA - aB).sqrMagnitude < 1e-10f; }
-        public static bool operator !=(Vector3 aA, Vector3 aB) { return !(aA == aB); }
 
         public override bool Equals(object aOther)
         {

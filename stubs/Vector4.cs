@@ -20,23 +20,9 @@ namespace UnityEngine
             w = aW;
         }
 
-        public static Vector4 zero { get { return new Vector4(0f, 0f, 0f, 0f); } }
-
-        public static float Dot(Vector4 aA, Vector4 aB)
-        {
-            return aA.x * aB.x + aA.y * aB.y + aA.z * aB.z + aA.w * aB.w;
-        }
-
-        public static Vector4 operator +(Vector4 aA, Vector4 aB) { return new Vector4(aA.x + aB.x, aA.y + aB.y, aA.z + aB.z, aA.w + aB.w); }
-        public static Vector4 operator -(Vector4 aA, Vector4 aB) { return new Vector4(aA.x - aB.x, aA.y - aB.y, aA.z - aB.z, aA.w - aB.w); }
         public static Vector4 operator *(Vector4 aA, float aD) { return new Vector4(aA.x * aD, aA.y * aD, aA.z * aD, aA.w * aD); }
-        public static Vector4 operator *(float aD, Vector4 aA) { return aA * aD; }
-        public static Vector4 operator /(Vector4 aA, float aD) { return new Vector4(aA.x / aD, aA.y / aD, aA.z / aD, aA.w / aD); }
-        public static bool operator ==(Vector4 aA, Vector4 aB) { Vector4 d = aA - aB; return Dot(d, d) < 1e-10f; }
-        public static bool operator !=(Vector4 aA, Vector4 aB) { return !(aA == aB); }
 
         public static implicit operator Vector4(Vector3 aV) { return new Vector4(aV.x, aV.y, aV.z, 0f); }
-        public static implicit operator Vector3(Vector4 aV) { return new Vector3(aV.x, aV.y, aV.z); }
 
         public override bool Equals(object aOther)
         {

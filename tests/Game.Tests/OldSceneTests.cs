@@ -1,5 +1,4 @@
 using System;
-using System.IO;
 using System.Linq;
 using TMPro;
 using UnityEngine;
@@ -10,22 +9,6 @@ using Object = UnityEngine.Object;
 
 public class OldSceneTests : CGameTest
 {
-    static string Output(Action aRun)
-    {
-        TextWriter console = Console.Out;
-        StringWriter output = new StringWriter();
-        Console.SetOut(output);
-        try
-        {
-            aRun();
-        }
-        finally
-        {
-            Console.SetOut(console);
-        }
-        return output.ToString();
-    }
-
     static Image Pip(int aPowerUp, int aPip)
     {
         return GameObject.Find("PowerUp" + aPowerUp).transform.GetChild(aPip).GetComponent<Image>();
@@ -81,13 +64,9 @@ public class OldSceneTests : CGameTest
         Commands.Press("MenuController.ChangeMenu", "3");
         Wait(0.1f);
         Assert.Contains("MapPanel", Commands.Screen());
-        string output = Output(() =>
-        {
-            Commands.Press("MenuController.LoadEndlessScene");
-            Wait(0.1f);
-        });
-        // Endless is build index 1; until its builder is registered the load says it is not in the build.
-        Assert.True(SceneManager.GetActiveScene().buildIndex == 1 || output.Contains("Scene 1 couldn't be loaded"));
+        Commands.Press("MenuController.LoadEndlessScene");
+        Wait(0.1f);
+        Assert.Equal(1, SceneManager.GetActiveScene().buildIndex);
     }
 
     [Fact]
@@ -264,6 +243,6 @@ public class OldSceneTests : CGameTest
     public void ReporterGuiDrawsTheReporterOnItsObjectEachFrame()
     {
         Commands.Load("ReporterGUI");
-        Assert.DoesNotContain("Exception", Output(() => Wait(0.1f)));
+        Assert.DoesNotContain("Exception", Capture(() => Wait(0.1f)));
     }
 }
