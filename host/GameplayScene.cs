@@ -65,21 +65,11 @@ public class GameplayScene
             aBeforeManager(scene);
         }
 
-        CGameManager manager = scene._manager = Build.Make<CGameManager>("GameManager", null);
+        CGameManager manager = scene._manager = Build.Manager(scene._camera, scene._knight, prefabs);
         manager._endless = aEndless;
-        manager._camera = scene._camera;
-        manager._player = scene._knight;
         manager._map_lenght = BoardRows;
         manager._map_start = BoardRows - (StartRow + 5);
-        manager.SlowTimeCurve = Build.Curve(0f, 1f);
-        manager._iceRingParticleBig = Build.Particle("IceRingBig", prefabs);
-        manager._iceRingParticleMedium = Build.Particle("IceRingMedium", prefabs);
-        manager._iceRingParticleSmall = Build.Particle("IceRingSmall", prefabs);
-        manager._swordParticle = Build.Particle("SwordParticle", prefabs);
-
-        CBoard board = Build.Make<CBoard>("Board", null);
-        board._tileAsset = Build.TilePrefab(prefabs);
-        Build.Materials(board);
+        Build.Board(prefabs);
         scene._chunks = Build.Make<CChunkManager>("ChunkManager", null);
 
         CCanvasManager canvas = scene._canvas = Build.Canvas(prefabs, false);
@@ -87,16 +77,7 @@ public class GameplayScene
         canvas._levelTitlePanel.AddComponent<Animator>().AddEvent("", "Hide", 2f);
         canvas._levelTitlePanel.AddComponent<CLevelTitle>();
 
-        CTimeControl time = Build.Make<CTimeControl>("TimeControl", null);
-        time._addedTimeHearts = new Vector3(0f, 20f, 0f);
-        time._addedTimeUpgradeHearts = new List<Vector3> { new Vector3(0f, 5f, 0f), new Vector3(0f, 30f, 0f), new Vector3(1f, 0f, 0f) };
-        time._addedTimeUpgradeSword = new List<Vector3> { new Vector3(0f, 5f, 0f), new Vector3(0f, 30f, 0f), new Vector3(1f, 0f, 0f) };
-        time._addedTimeUpgradeIce = new List<Vector3> { new Vector3(0f, 5f, 0f), new Vector3(0f, 30f, 0f), new Vector3(1f, 0f, 0f) };
-
-        // Kept across loads, as the ad SDK's handlers it subscribes in Start stay subscribed.
-        Build.Make("AddManager", null, typeof(AddManager), typeof(CDontDestroyOnLoad));
-        CTransitionManager transition = Build.Make<CTransitionManager>("TransitionManager", null);
-        Build.Fill(transition, transition.transform, false);
+        Build.Services();
         return scene;
     }
 

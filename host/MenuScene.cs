@@ -48,19 +48,9 @@ public static class MenuScene
         intro._endRotation = cameraRotation;
         CPlayer knight = Build.Knight(Vector3.zero, prefabs);
 
-        CGameManager manager = Build.Make<CGameManager>("GameManager", null);
+        CGameManager manager = Build.Manager(camera, knight, prefabs);
         manager._isMenu = true;
-        manager._camera = camera;
-        manager._player = knight;
-        manager.SlowTimeCurve = Build.Curve(0f, 1f);
-        manager._iceRingParticleBig = Build.Particle("IceRingBig", prefabs);
-        manager._iceRingParticleMedium = Build.Particle("IceRingMedium", prefabs);
-        manager._iceRingParticleSmall = Build.Particle("IceRingSmall", prefabs);
-        manager._swordParticle = Build.Particle("SwordParticle", prefabs);
-
-        CBoard board = Build.Make<CBoard>("Board", null);
-        board._tileAsset = Build.TilePrefab(prefabs);
-        Build.Materials(board);
+        Build.Board(prefabs);
 
         CChunk chunk = Build.Make<CChunk>("Chunk", null);
         chunk._type = CChunk.Type.FOUNTAINS;
@@ -105,17 +95,8 @@ public static class MenuScene
 
         Build.Canvas(prefabs, true);
 
-        CTimeControl time = Build.Make<CTimeControl>("TimeControl", null);
-        time._addedTimeHearts = new Vector3(0f, 20f, 0f);
-        time._addedTimeUpgradeHearts = new List<Vector3> { new Vector3(0f, 5f, 0f), new Vector3(0f, 30f, 0f), new Vector3(1f, 0f, 0f) };
-        time._addedTimeUpgradeSword = new List<Vector3> { new Vector3(0f, 5f, 0f), new Vector3(0f, 30f, 0f), new Vector3(1f, 0f, 0f) };
-        time._addedTimeUpgradeIce = new List<Vector3> { new Vector3(0f, 5f, 0f), new Vector3(0f, 30f, 0f), new Vector3(1f, 0f, 0f) };
-
-        // Kept across loads, as the ad SDK's handlers it subscribes in Start stay subscribed.
-        Build.Make("AddManager", null, typeof(AddManager), typeof(CDontDestroyOnLoad));
+        Build.Services();
         Build.Make("BendController", null, typeof(BendControllerRadial));
-        CTransitionManager transition = Build.Make<CTransitionManager>("TransitionManager", null);
-        Build.Fill(transition, transition.transform, false);
         Build.Make("AchievementManager", null, typeof(CAChievementManager));
     }
 
