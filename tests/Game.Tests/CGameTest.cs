@@ -51,6 +51,22 @@ public abstract class CGameTest : IDisposable
         return log.ToString();
     }
 
+    protected static void OpenMenu()
+    {
+        Commands.Load("0");
+        Wait(1f);
+    }
+
+    /// <summary>
+    /// Taps the map icon of level aIndex (0-based).
+    /// </summary>
+    protected static void TapLevel(int aIndex)
+    {
+        int x, z;
+        MenuScene.LevelTile(aIndex, out x, out z);
+        Commands.Tap(x, z);
+    }
+
     protected static void Wait(float aSeconds)
     {
         Commands.Wait(aSeconds);

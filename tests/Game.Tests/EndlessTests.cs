@@ -14,8 +14,7 @@ public class EndlessTests : CGameTest
     [Fact]
     public void AnEndlessRunFromTheMenuSpawnsAheadEveryTurnAndSavesAndReportsItsBetterScore()
     {
-        Commands.Load("0");
-        Wait(1f);
+        OpenMenu();
         Commands.Tap(MenuScene.SpecialTiles[0, 0], MenuScene.SpecialTiles[0, 1]);
         Wait(4f);
         Assert.Contains("_endlessPopUpPanel", Commands.Screen());

@@ -46,11 +46,8 @@ public class LevelTests : CGameTest
     [Fact]
     public void PlayingLevelOneFromTheMenuShowsTitleAndMissionThenTheIntroHopsThenThePlayersTurn()
     {
-        Commands.Load("0");
-        Wait(1f);
-        int x, z;
-        MenuScene.LevelTile(0, out x, out z);
-        Commands.Tap(x, z);
+        OpenMenu();
+        TapLevel(0);
         Wait(2f);
         Commands.Press("CCanvasManager.PlayLevel");
         Wait(1.2f);

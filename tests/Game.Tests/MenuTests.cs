@@ -5,19 +5,6 @@ using Xunit;
 
 public class MenuTests : CGameTest
 {
-    static void OpenMenu()
-    {
-        Commands.Load("0");
-        Wait(1f);
-    }
-
-    static void TapLevel(int aIndex)
-    {
-        int x, z;
-        MenuScene.LevelTile(aIndex, out x, out z);
-        Commands.Tap(x, z);
-    }
-
     [Fact]
     public void MenuOpensOnTheMapWithTheSavedCounts()
     {

@@ -153,11 +153,8 @@ public class OldSceneTests : CGameTest
     [Fact]
     public void OnTheMenuALandingParticleGoesWhenFinishedAndAPressIsNotOverUi()
     {
-        Commands.Load("0");
-        Wait(1f);
-        int x, z;
-        MenuScene.LevelTile(0, out x, out z);
-        Commands.Tap(x, z);
+        OpenMenu();
+        TapLevel(0);
         Wait(0.5f);
         Assert.NotNull(GameObject.Find("LandParticle(Clone)"));
         Wait(1.5f);

@@ -17,9 +17,8 @@ public class ProgressTests : CGameTest
 
     static void PlayLevelOneFromTheMenu()
     {
-        Commands.Load("0");
-        Wait(1f);
-        Commands.Tap(2, 0);
+        OpenMenu();
+        TapLevel(0);
         Wait(1f);
         Commands.Press("CCanvasManager.PlayLevel");
         Wait(3.5f);
@@ -40,8 +39,7 @@ public class ProgressTests : CGameTest
         PlayLevelOneFromTheMenu();
         Restart();
 
-        Commands.Load("0");
-        Wait(1f);
+        OpenMenu();
         CGameManager menu = Object.FindObjectOfType<CGameManager>();
         Assert.Equal("StarWon", menu._levelTiles[0]._stars[0].GetComponent<MeshRenderer>().material.name);
         Assert.False(menu._levelTiles[1]._lock.activeSelf);

@@ -169,9 +169,8 @@ public class StoreTests : CGameTest
     public void WithNoLivesPlayShowsTheNotificationAndTheAdGivesALifeThatPlaysTheLevel()
     {
         Seed(0, 15, 0);
-        Commands.Load("0");
-        Wait(1f);
-        Commands.Tap(2, 0);
+        OpenMenu();
+        TapLevel(0);
         Wait(1f);
 
         Commands.Press("CCanvasManager.PlayLevel");
