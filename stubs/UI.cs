@@ -50,14 +50,37 @@ namespace UnityEngine.UI
 
     public class Toggle : MonoBehaviour
     {
-        [field: SerializeField] public bool isOn { get; set; }
+        [SerializeField] private bool _isOn;
+
+        [field: SerializeField] public ToggleGroup group { get; set; }
+
+        // A grouped toggle turned on turns the group's others off.
+        public bool isOn
+        {
+            get { return _isOn; }
+            set
+            {
+                _isOn = value;
+                if (value && group != null)
+                {
+                    group.NotifyToggleOn(this);
+                }
+            }
+        }
     }
 
     public class ToggleGroup : MonoBehaviour
     {
-        // Group membership is not modelled; the callers set each toggle's isOn themselves.
         public void NotifyToggleOn(Toggle aToggle)
         {
+            foreach (GameObject go in StandIn.Objects())
+            {
+                Toggle toggle = go.GetComponent<Toggle>();
+                if (toggle != null && toggle != aToggle && toggle.group == this)
+                {
+                    toggle.isOn = false;
+                }
+            }
         }
     }
 

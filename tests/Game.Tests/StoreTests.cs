@@ -118,7 +118,6 @@ public class StoreTests : CGameTest
     public void OptionsSetTheVolumesTheShakeTheButtonSideAndTheQuality()
     {
         OpenMenuAt(2);
-        CCanvasManager canvas = UnityEngine.Object.FindObjectOfType<CCanvasManager>();
         Assert.Contains("_optionsPanel", Commands.Screen());
 
         Commands.Set("CCanvasManager._musicSlider", "0.25");
@@ -128,11 +127,9 @@ public class StoreTests : CGameTest
         Commands.Press("CCanvasManager.PlayButtonSound");
         Commands.Set("CCanvasManager._shakeSlider", "1");
         Commands.Press("CCanvasManager.AdjustCameraShake");
-        Commands.Set("CCanvasManager._rightToggle", "false");
         Commands.Set("CCanvasManager._leftToggle", "true");
         Commands.Press("CCanvasManager.SetButtonDisplay");
-        // No command reaches a quality toggle (they are children, not fields): turned on as a tap would.
-        canvas._videoQualitySelector.transform.GetChild(3).GetComponent<Toggle>().isOn = true;
+        Commands.Set("quality3", "true");
         Commands.Press("CCanvasManager.HideOptionsPanel");
 
         AudioSource[] sources = UnityEngine.Object.FindObjectsOfType<AudioSource>();
@@ -143,6 +140,25 @@ public class StoreTests : CGameTest
         Assert.Equal(3, QualitySettings.GetQualityLevel());
         Wait(0.5f);
         Assert.DoesNotContain("_optionsPanel", Commands.Screen());
+
+        Commands.Press("CCanvasManager.ShowOptionsPanel");
+        Commands.Set("quality1", "true");
+        Commands.Press("CCanvasManager.HideOptionsPanel");
+        Assert.Equal(1, QualitySettings.GetQualityLevel());
+        Wait(0.5f);
+        Commands.Press("CCanvasManager.ShowOptionsPanel");
+        string screen = Commands.Screen();
+        Assert.Contains("_leftToggle: on", screen);
+        Assert.Contains("_rightToggle: off", screen);
+        Assert.Equal(1, screen.Split('\n').Count(line => line.StartsWith("    quality") && line.EndsWith(": on")));
+        Commands.Press("CCanvasManager.HideOptionsPanel");
+        Wait(0.5f);
+
+        TapLevel(0);
+        Wait(1f);
+        Commands.Press("CCanvasManager.PlayLevel");
+        Wait(3.5f);
+        Assert.Equal(-1f, CCanvasManager.Inst._gameplayDisplayInverter.transform.localScale.x);
     }
 
     [Fact]
