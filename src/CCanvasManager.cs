@@ -739,7 +739,7 @@ public class CCanvasManager : CSingleton<CCanvasManager>
     public void ShowGameplayLockedStarsPanel(bool endless = false)
     {
         int level = (CSingleton<CGame>.Inst._currentLevel + 1);
-        _gameplayLockedStarsText.text =  ( CSingleton<CGame>.Inst._levelStarRequirement[level - 1] - CSaveGameData.Inst._totalStars).ToString();
+        _gameplayLockedStarsText.text =  ( CSingleton<CGame>.Inst._levelStarRequirement[level] - CSaveGameData.Inst._totalStars).ToString();
         _gameplayPopUpLockedStarsPanel.SetActive(true);
         _gameplayPopUpLockedStarsPanel.GetComponent<Animator>().SetBool("out", false);
     }

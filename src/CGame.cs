@@ -16,13 +16,15 @@ public class CGame : CSingleton<CGame>
     /// <summary>
     /// Total stars a level needs before it can unlock, by zero-based level index. A level gives up
     /// to 3 stars (clear, missions, chest): clearing alone opens levels up to the 14th, later ones
-    /// also need mission and chest stars.
+    /// also need mission and chest stars. Winning reads the entry of the level after the current
+    /// one, so the last level's is one more that no star total reaches.
     /// </summary>
     public int[] _levelStarRequirement =
     {
         0, 0, 0, 0, 0, 3, 4, 5, 6, 8, 9, 10, 12, 13, 15,
         17, 18, 20, 22, 24, 26, 28, 30, 32, 34, 36, 38, 40, 42, 45,
-        47, 50, 52, 55, 57, 60, 62, 65, 67, 70, 72, 75, 78, 81, 85
+        47, 50, 52, 55, 57, 60, 62, 65, 67, 70, 72, 75, 78, 81, 85,
+        136
     };
 
     /// <summary>
@@ -126,11 +128,10 @@ public class CGame : CSingleton<CGame>
     {
         base.Awake();
         DontDestroyOnLoad(gameObject);
+        // After base.Awake: a new save builds its worlds from CGame.Inst.
+        _currentLevel = CSaveGameData.Inst._lastLevelVisited;
     }
 
-    /// <summary>
-    /// The save is read here, not in Awake: a new save builds its worlds from CGame.Inst.
-    /// </summary>
     void Start()
     {
         if (CSaveGameData.Inst._hasAlreadyPlayed == 0)

@@ -237,6 +237,33 @@ public class LevelTests : CGameTest
     }
 
     [Fact]
+    public void WinningTheLastLevelUnlocksNothingAndNextLevelShowsTheStarsStillNeeded()
+    {
+        CSaveGameData save = CSaveGameData.Inst;
+        for (int level = 2; level <= 45; level++)
+        {
+            save.UnlockLevel(level);
+        }
+        save._totalStars = 132;
+        Play(44);
+
+        foreach (int z in new[] { 8, 6, 4, 2, 0, -2, -4, -6, -8, -10 })
+        {
+            Move(z % 4 == 0 ? 4 : 3, z);
+        }
+        Assert.Equal(CGameManager.State.WIN, Manager.GetState());
+        Wait(4f);
+        Assert.Contains("_winPanelLevels", Commands.Screen());
+        Assert.Equal(133, CSaveGameData.Inst._totalStars);
+        Assert.Equal(45, CSaveGameData.Inst._lastLevelUnlocked);
+
+        Commands.Press("CCanvasManager.NextLevel");
+        Wait(0.5f);
+        Assert.Equal(LevelScene.FirstBuildIndex + 44, SceneManager.GetActiveScene().buildIndex);
+        Assert.Contains("_gameplayLockedStarsText: 3", Commands.Screen());
+    }
+
+    [Fact]
     public void TheSwordClearsTheRowAheadTheIceFreezesTheEnemiesAroundAndPauseShowsTheLevel()
     {
         CSaveGameData.Inst._numberOfPowerUp1 = 1;

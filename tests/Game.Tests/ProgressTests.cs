@@ -15,10 +15,10 @@ public class ProgressTests : CGameTest
         }
     }
 
-    static void PlayLevelOneFromTheMenu()
+    static void PlayFromTheMenu(int aLevel)
     {
         OpenMenu();
-        TapLevel(0);
+        TapLevel(aLevel);
         Wait(1f);
         Commands.Press("CCanvasManager.PlayLevel");
         Wait(3.5f);
@@ -27,7 +27,7 @@ public class ProgressTests : CGameTest
     [Fact]
     public void ProgressSavedByPlayIsThereAfterARestart()
     {
-        PlayLevelOneFromTheMenu();
+        PlayFromTheMenu(0);
         foreach (int[] tile in new[] { new[] { 4, 8 }, new[] { 3, 6 }, new[] { 4, 4 }, new[] { 3, 2 }, new[] { 4, 0 } })
         {
             Commands.Tap(tile[0], tile[1]);
@@ -36,11 +36,14 @@ public class ProgressTests : CGameTest
         Wait(4f);
         Commands.Press("CCanvasManager.GoToMenu");
         Wait(1f);
-        PlayLevelOneFromTheMenu();
+        PlayFromTheMenu(1);
         Restart();
 
         OpenMenu();
         CGameManager menu = Object.FindObjectOfType<CGameManager>();
+        int x, z;
+        MenuScene.LevelTile(1, out x, out z);
+        Assert.Equal(new Vector2(x, z), new Vector2(menu._player.transform.position.x, menu._player.transform.position.z));
         Assert.Equal("StarWon", menu._levelTiles[0]._stars[0].GetComponent<MeshRenderer>().material.name);
         Assert.False(menu._levelTiles[1]._lock.activeSelf);
         string screen = Commands.Screen();
