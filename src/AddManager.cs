@@ -32,6 +32,8 @@ public class AddManager : CSingleton<AddManager>
         IronSource.Agent.setUserId(id);
 
         IronSource.Agent.init (appKey,IronSourceAdUnits.REWARDED_VIDEO, IronSourceAdUnits.INTERSTITIAL);
+        // The first interstitial is loaded here; showInterstial loads the next one.
+        IronSource.Agent.loadInterstitial();
 
         //interstitial
         IronSourceEvents.onInterstitialAdReadyEvent += InterstitialReadyEvent;
@@ -222,6 +224,10 @@ public class AddManager : CSingleton<AddManager>
     void RewardedVideoAdClosedEvent()
     {
         Debug.Log("I got RewardedVideoAdClosedEvent");
+        // Closed with or without a reward, the game runs again.
+        Time.timeScale = 1;
+        CAudioManager.Inst.ResumeAll();
+        CGame.Inst._showingAdd = false;
     }
 
     void VideoStartEvent()
@@ -236,6 +242,9 @@ public class AddManager : CSingleton<AddManager>
     void RewardedVideoShowFailEvent(IronSourceError error)
     {
         Debug.Log("I got RewardedVideoShowFailEvent, code :  " + error.getCode() + ", description : " + error.getDescription());
+        Time.timeScale = 1;
+        CAudioManager.Inst.ResumeAll();
+        CGame.Inst._showingAdd = false;
     }
 
     public bool IsRewardedVideoAvailable()

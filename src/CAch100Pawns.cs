@@ -19,9 +19,9 @@ public class CAch100Pawns : CAchievement
 
     public override void SignalCallback()
     {
-        // Completion is read from save data, so once it is saved this returns before any
-        // signalling or reporting.
-        if (CheckIfComplete())
+        // Reporting is what is left once completion is saved, so this returns only after the
+        // report went through; a completed but unreported achievement is reported again.
+        if (CheckIfReported())
         {
             return;
         }

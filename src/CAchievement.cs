@@ -23,8 +23,8 @@ public class CAchievement : CSubject
 
     public virtual void SignalCallback()
     {
-        // Observers are notified only once the achievement counts as complete.
-        if (CheckIfComplete())
+        // The first signal notifies the observers and saves the achievement as complete.
+        if (!CheckIfComplete())
         {
             base.SignalCallback();
             Debug.Log("completed!");

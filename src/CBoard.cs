@@ -152,8 +152,11 @@ public class CBoard : CSingleton<CBoard>
                 {
                     tile.SetType(1, world);
                 }
-                
-                // Endless mode never builds finish steps.
+                // The (int) cast is exact only because positions are whole numbers. A fractional z
+                // would truncate toward zero and the lookup would miss.
+                rowTable._tiles.Add(new CTileTable((int)tile.transform.position.x, (int)tile.transform.position.z, tile._height));
+
+                // Endless mode never builds finish steps; a finish step also sets this row's entry.
                 if (!CGameManager.Inst._endless)
                 {
                     // These tests use exact float equality. They only match while every tile z
@@ -168,7 +171,7 @@ public class CBoard : CSingleton<CBoard>
                         {
                             tile._height += _stepHeightSidesOffset;
                         }
-                        CTileTable tileTable = _mapTable[0]._tiles[j];
+                        CTileTable tileTable = rowTable._tiles[j];
                       tileTable._height = tile._height;
                         tile.transform.position = new Vector3(tile.transform.position.x, tileTable._height, tile.transform.position.z);
                     }
@@ -180,7 +183,7 @@ public class CBoard : CSingleton<CBoard>
                         {
                             tile._height += _stepHeightSidesOffset;
                         }
-                        CTileTable tileTable = _mapTable[0]._tiles[j];
+                        CTileTable tileTable = rowTable._tiles[j];
                         tileTable._height = tile._height;
                         tile.transform.position = new Vector3(tile.transform.position.x, tileTable._height, tile.transform.position.z);
                     }
@@ -196,7 +199,7 @@ public class CBoard : CSingleton<CBoard>
                             {
                                 tile._height += _stepHeightSidesOffset;
                             }
-                            CTileTable tileTable = _mapTable[0]._tiles[j];
+                            CTileTable tileTable = rowTable._tiles[j];
                             tileTable._height = tile._height;
                             tile.transform.position = new Vector3(tile.transform.position.x, tileTable._height, tile.transform.position.z);
                         }
@@ -213,7 +216,7 @@ public class CBoard : CSingleton<CBoard>
                             {
                                 tile._height += _stepHeightSidesOffset;
                             }
-                            CTileTable tileTable = _mapTable[0]._tiles[j];
+                            CTileTable tileTable = rowTable._tiles[j];
                             tileTable._height = tile._height;
                             tile.transform.position = new Vector3(tile.transform.position.x, tileTable._height, tile.transform.position.z);
                         }
@@ -222,9 +225,6 @@ public class CBoard : CSingleton<CBoard>
                 }
                 
                 row.Add(tile.gameObject);
-                // The (int) cast is exact only because positions are whole numbers. A fractional z
-                // would truncate toward zero and the lookup would miss.
-                rowTable._tiles.Add(new CTileTable((int)tile.transform.position.x, (int)tile.transform.position.z, tile._height));
 
             }
             _map.Add(rowObject);
@@ -460,7 +460,7 @@ public class CBoard : CSingleton<CBoard>
 
                         storeTiles[i].gameObject.transform.position = new Vector3(storeTiles[i].gameObject.transform.position.x, storeTiles[i]._height, storeTiles[i].gameObject.transform.position.z);
                         CTileTable tileTable = rowTable._tiles[i];
-                        tileTable._height = _stepHeight;
+                        tileTable._height = storeTiles[i]._height;
 
                     }
                 }
@@ -477,7 +477,7 @@ public class CBoard : CSingleton<CBoard>
                         }
                         storeTiles[i].gameObject.transform.position = new Vector3(storeTiles[i].gameObject.transform.position.x, storeTiles[i]._height, storeTiles[i].gameObject.transform.position.z);
                         CTileTable tileTable = rowTable._tiles[i];
-                        tileTable._height = _stepHeight;
+                        tileTable._height = storeTiles[i]._height;
 
                     }
                 }
@@ -496,7 +496,7 @@ public class CBoard : CSingleton<CBoard>
                             }
                             storeTiles[i].gameObject.transform.position = new Vector3(storeTiles[i].gameObject.transform.position.x, storeTiles[i]._height, storeTiles[i].gameObject.transform.position.z);
                             CTileTable tileTable = rowTable._tiles[i];
-                            tileTable._height = _stepHeight * h;
+                            tileTable._height = storeTiles[i]._height;
                         }
                     }
                 }
@@ -516,7 +516,7 @@ public class CBoard : CSingleton<CBoard>
                             }
                             storeTiles[i].gameObject.transform.position = new Vector3(storeTiles[i].gameObject.transform.position.x, storeTiles[i]._height, storeTiles[i].gameObject.transform.position.z);
                             CTileTable tileTable = rowTable._tiles[i];
-                            tileTable._height = _stepHeight * 7;
+                            tileTable._height = storeTiles[i]._height;
                         }
                     }
                 }
@@ -672,7 +672,7 @@ public class CBoard : CSingleton<CBoard>
                 if (tileinRow >= 11)
                 {
                     CTile[] rowTiles = row.GetComponentsInChildren<CTile>();
-                    int world = CChunkManager.Inst.GetWorld(row.transform.position.z);
+                    int world = CChunkManager.Inst.GetWorld(tileinRow);
                     for (int j = 0; j < rowTiles.Length; j++)
                     {
                         rowTiles[j].SetAsStartingLine();
@@ -682,7 +682,7 @@ public class CBoard : CSingleton<CBoard>
                 else
                 {
                     CTile[] rowTiles = row.GetComponentsInChildren<CTile>();
-                    int world = CChunkManager.Inst.GetWorld(row.transform.position.z);
+                    int world = CChunkManager.Inst.GetWorld(tileinRow);
                     for (int j = 0; j < rowTiles.Length; j++)
                     {
                         rowTiles[j].SetType(rowTiles[j]._type, world);

@@ -244,6 +244,9 @@ public class CBomb : CHazard {
 
 	public override void SetActived(bool aBool){
 		base.SetActived(aBool);
+		// Disarming stops the armed loop; arming again starts a new one.
+		if (!aBool && _aciveCorroutine != null)
+			StopCoroutine(_aciveCorroutine);
 		_activated = aBool;
 	}
 }

@@ -163,7 +163,7 @@ public class CCamera : MonoBehaviour
 
                 // All the end moves use _EndCurveRotY, so that one curve sets the timing of
                 // position, rotation and player tilt.
-                _unalteredePosition = Vector3.Lerp(_lerpStartingPosition, _lerpFinalPosition, _EndCurveRotY.Evaluate(t0)) + _shaker.SmoothShake(2f) * _shakeGeneralIntensity* _shakeIntensity;
+                _unalteredePosition = Vector3.Lerp(_lerpStartingPosition, _lerpFinalPosition, _EndCurveRotY.Evaluate(t0));
                 transform.localPosition = _unalteredePosition + _shaker.SmoothShake(2f) * _shakeIntensity;
 
                 _unalteredRotation = Vector3.Lerp(_lerpStartingRotation, _lerpFinalRotation, _EndCurveRotY.Evaluate(t0));
@@ -203,7 +203,7 @@ public class CCamera : MonoBehaviour
 
                 float xr = Mathfx.Hermite(_startingRotation.x - 7, _startingRotation.x, t);
                 float yr = Mathfx.Hermite(_startingRotation.y, _startingRotation.y, t);
-                float zr = transform.localEulerAngles.z;
+                float zr = _startingRotation.z;
                 _unalteredRotation = new Vector3(xr, yr, zr);
                 transform.localEulerAngles = _unalteredRotation + new Vector3(0, 0, _shaker.SmoothShake(2f).y * _rotateGeneralIntensity * _shakeIntensity);
             }

@@ -328,7 +328,7 @@ public class CCanvasManager : CSingleton<CCanvasManager>
             else
             {
                 _middleButtonGroup[1].SetActive(true);
-                if (!CSingleton<CGameManager>.Inst._continued)
+                if (!CSingleton<CGameManager>.Inst._usedContinue)
                 {
                     _middleButtonGroup[2].SetActive(true);
                 }

@@ -36,10 +36,11 @@ public class CCoin : CCollectible {
 	public override void SetState(State aState) {
 		base.SetState(aState);
 		// Deactivating the object first stops its Update and coroutines, so only the spawned popup
-		// remains visible; the manager still removes it once it is marked DEAD.
+		// remains visible; marked DEAD, the manager removes it on its next sweep.
 		if (aState == State.COLLECTED) {
 			gameObject.SetActive(false);
 			ShowCoin(_coinValue);
+			SetState(State.DEAD);
 
 		}
 	}

@@ -35,8 +35,8 @@ public class CCollectibleManager : CSingleton<CCollectibleManager> {
 	}
 
 	/// <summary>
-	/// Returns true for any tile when the player stands on it, but only while at least one
-	/// collectible exists; with an empty list the result is always false.
+	/// Returns true for any tile when the player stands on it, and for a tile holding a
+	/// collectible.
 	/// </summary>
 	public bool CheckIfTileOccupiedByPlayerOrCollectible(float tileX, float tileY){
 
@@ -58,7 +58,8 @@ public class CCollectibleManager : CSingleton<CCollectibleManager> {
 
 		}
 
-		return false;
+		// The player's tile is taken also when no collectible is left.
+		return tileX == CSingleton<CGameManager>.Inst._player._currentTileX && tileY == CSingleton<CGameManager>.Inst._player._currentTileY;
 	}
 
 	/// <summary>

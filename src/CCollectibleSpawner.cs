@@ -76,8 +76,7 @@ public class CCollectibleSpawner : CSingleton<CCollectibleSpawner> {
 
 	protected CCollectible SpawnCollectible(Spawnable aSpawnable, CCollectible.CollectibleType aType)
 	{
-		// This yields 0 to 5, but wrapping below uses modulo 5, so column 5 is only reachable on
-		// the first pick.
+		// This yields 0 to 5, and wrapping below uses modulo 6, over the same six columns.
 		float columnRandom = Mathf.FloorToInt(Random.RandomRange(0,6));
 
 		// Up to five shifts to the next column when occupied; if all are taken it still spawns on
@@ -85,7 +84,7 @@ public class CCollectibleSpawner : CSingleton<CCollectibleSpawner> {
 		for(int i = 0; i < 5; i++){
 			if(CSingleton<CGameManager>.Inst.CheckIfTileOccupied((int)columnRandom,(int)CSingleton<CGameManager>.Inst._player._currentTileY - CSingleton<CGameManager>.Inst._instantiateLimit)){
 				columnRandom++;
-				columnRandom = Mathf.Repeat(columnRandom,5);
+				columnRandom = Mathf.Repeat(columnRandom,6);
 			}	
 		}
 		GameObject o = Instantiate(aSpawnable._prefab, new Vector3(columnRandom,0f, CSingleton<CGameManager>.Inst._player._currentTileY - CSingleton<CGameManager>.Inst._instantiateLimit), Quaternion.identity, transform);
@@ -118,7 +117,7 @@ public class CCollectibleSpawner : CSingleton<CCollectibleSpawner> {
 			for(int j = 0; j < 5; j++){
 				if(CSingleton<CGameManager>.Inst.CheckIfTileOccupied((int)columnRandom,(int)CSingleton<CGameManager>.Inst._player._currentTileY - (i * 12) - 12)){
 					columnRandom++;
-					columnRandom = Mathf.Repeat(columnRandom,5);
+					columnRandom = Mathf.Repeat(columnRandom,6);
 				}	
 			}
 			GameObject o = Instantiate(_spawnables[0]._prefab, new Vector3(columnRandom, 0 , CSingleton<CGameManager>.Inst._player._currentTileY - (i * 12)-12), Quaternion.identity,transform);

@@ -147,14 +147,13 @@ public class CEnemyManager : CSingleton<CEnemyManager>
             {
                 return true;
             }
-            // The player test does not depend on the enemy being checked, so it only runs when at
-            // least one enemy exists; with an empty list, even the player's tile reads as free.
             if (tileX == tileXP && tileY == tileYP)
             {
                 return true;
             }
         }
-        return false;
+        // The player's tile is taken also when no enemy is left.
+        return tileX == CSingleton<CGameManager>.Inst._player._currentTileX && tileY == CSingleton<CGameManager>.Inst._player._currentTileY;
     }
 
     public bool CheckIfTileOccupiedOrTargeted(float tileX, float tileY, float aPieceChekingX = -100, float aPieceChekingY = -100)
@@ -207,8 +206,6 @@ public class CEnemyManager : CSingleton<CEnemyManager>
     }
     public bool CheckIfTileOccupiedByPlayer(float tileX, float tileY)
     {
-        // The player's position is compared once per enemy, so with no enemies this always returns
-        // false.
         for (int i = 0; i < _enemies.Count; i++)
         {
             float tileXP = CSingleton<CGameManager>.Inst._player._currentTileX;
@@ -219,7 +216,8 @@ public class CEnemyManager : CSingleton<CEnemyManager>
                 return true;
             }
         }
-        return false;
+        // The player's tile is taken also when no enemy is left.
+        return tileX == CSingleton<CGameManager>.Inst._player._currentTileX && tileY == CSingleton<CGameManager>.Inst._player._currentTileY;
     }
 
     public CPiece[] CheckIfTileOccupiedByEnemy(float tileX, float tileY)

@@ -34,10 +34,15 @@ public class CGameManager : CSingleton<CGameManager>, IAnimationEvent
     //public
     public bool _won = false;
     /// <summary>
-    /// Cleared at the start of EndGameRoutine and set again at the end of ResetToContinue. It lets
-    /// a second death after a rewarded continue go straight to the game-over panel.
+    /// Set at the end of ResetToContinue; the knight's first move after it (which jumps the camera
+    /// to the knight) and the start of EndGameRoutine clear it.
     /// </summary>
     public bool _continued = false;
+    /// <summary>
+    /// Set by ResetToContinue for the rest of the run, so a second death goes straight to the
+    /// game-over panel.
+    /// </summary>
+    public bool _usedContinue = false;
 
     [Header("Debug Mode")]
     public bool _debugMode = true;
@@ -623,15 +628,15 @@ public class CGameManager : CSingleton<CGameManager>, IAnimationEvent
     }
 
     /// <summary>
-    /// Shows the continue offer when a rewarded video is ready, otherwise game over. It then zooms
-    /// in and stores the highscore: per level, or the global one in endless.
+    /// Shows the continue offer when no continue was used yet and a rewarded video is ready,
+    /// otherwise game over. It then zooms in and stores the highscore: per level, or the global
+    /// one in endless.
     /// </summary>
     public IEnumerator EndGameRoutine()
     {
-        // Cleared first, so the continue branch is always the one taken at this point.
         _continued = false;
         CSingleton<CCanvasManager>.Inst._gameplayPanel.SetActive(false);
-        if (!_continued)
+        if (!_usedContinue)
         {
             if (CSingleton<AddManager>.Inst.IsRewardedVideoAvailable())
             {
@@ -695,7 +700,9 @@ public class CGameManager : CSingleton<CGameManager>, IAnimationEvent
 
         Debug.Log("reloading scene");
 
-        if (_continued)
+        // After a used continue the panel came up before the highscore was stored; it is shown
+        // again with it.
+        if (_usedContinue)
         {
             CSingleton<CCanvasManager>.Inst.ShowGameOver();
         }
@@ -876,6 +883,7 @@ public class CGameManager : CSingleton<CGameManager>, IAnimationEvent
         Debug.Log("Continue");
 
         _continued = true;
+        _usedContinue = true;
 
         SetState(State.PLAYER_TURN);
 
@@ -1708,7 +1716,6 @@ public class CGameManager : CSingleton<CGameManager>, IAnimationEvent
     public void OnHandleUp(int index, Vector3 position)
     {
         _isDragging = false;
-        _dragginTime = 0;
 
         if (_state != State.MENU)
         {
@@ -1751,7 +1758,7 @@ public class CGameManager : CSingleton<CGameManager>, IAnimationEvent
         _camera._desiredPosition += new Vector3(0.0f, 0.0f, _magnitude * _speedSwipe * Mathf.Sign(_movement.y));
 
         _framebeforeTouchPosition = position;
-
+        _dragginTime = 0;
     }
 
     public void OnHandleHold(int index, Vector3 position)

@@ -78,11 +78,11 @@ public class CHazardManager : CSingleton<CHazardManager> {
 			var playerX = CSingleton<CGameManager>.Inst._player._currentTileX;
 			var playerY = CSingleton<CGameManager>.Inst._player._currentTileY;
 
-			// An unbroken crack ends the search and counts as free, even if a later hazard sits on
-			// the same tile.
+			// An unbroken crack counts as free; the search goes on to the other hazards and the
+			// player.
 			if (hazX == tileX && hazY == tileY && _hazards[i].GetType() != CHazard.HazardType.SAWBLADE) {
 				if(_hazards[i].GetType() == CHazard.HazardType.CRACK && !_hazards[i]._broken)
-					return false;
+					continue;
 				return true;				
 			}
 
@@ -92,7 +92,8 @@ public class CHazardManager : CSingleton<CHazardManager> {
 
 		}
 
-		return false;
+		// The player's tile is taken also when no hazard is left.
+		return tileX == CSingleton<CGameManager>.Inst._player._currentTileX && tileY == CSingleton<CGameManager>.Inst._player._currentTileY;
 	}
 
 	public void CheckIfCrackSteppedByPlayer(){

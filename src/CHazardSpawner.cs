@@ -80,15 +80,14 @@ public class CHazardSpawner : CSingleton<CHazardSpawner>
         // The integer overload excludes 6, so the start column is 0 to 5.
         float xPos = Mathf.FloorToInt(Random.RandomRange(0, 6));
 
-        // Up to five shifts to the right, wrapping with Repeat(x, 5) into columns 0 to 4; column 5
-        // is never reached after a shift, and if every try is occupied the last column is used
-        // anyway.
+        // Up to five shifts to the right, wrapping with Repeat(x, 6) over the six columns 0 to 5; if
+        // every try is occupied the last column is used anyway.
         for (int i = 0; i < 5; i++)
         {
             if (CSingleton<CGameManager>.Inst.CheckIfTileOccupied((int)xPos, (int)CSingleton<CGameManager>.Inst._player._currentTileY - CSingleton<CGameManager>.Inst._instantiateLimit))
             {
                 xPos++;
-                xPos = Mathf.Repeat(xPos, 5);
+                xPos = Mathf.Repeat(xPos, 6);
             }
         }
 

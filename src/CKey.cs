@@ -40,7 +40,7 @@ public class CKey : CCollectible {
         }
         else {
             _activeKey.SetActive(false);
-            _unactiveKey.SetActive(false);
+            _unactiveKey.SetActive(true);
             _particles.active = false;
         }
     }

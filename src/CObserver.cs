@@ -18,6 +18,10 @@ public class CObserver : MonoBehaviour, ICallback {
 
     public void SetTarget(CSubject aTarget)
     {
+        if (target != null)
+        {
+            target.RemoveObserver(this);
+        }
         target = aTarget;
         // The subject keeps a set, so adding the same observer again has no effect.
         target.AddObserver(this);

@@ -43,7 +43,7 @@ public class CPawn : CPiece
         {
             float checkX = _currentTileX + i;
             float checkY = _currentTileY + 1;
-            if (checkX >= 0 || checkX <= 5)
+            if (checkX >= 0 && checkX <= 5)
             {
                 if (CSingleton<CEnemyManager>.Inst.CheckIfTileOccupiedByPlayer(checkX, checkY) && CSingleton<CEnemyManager>.Inst.CheckIfTileOccupiedByEnemy(checkX, checkY) == null) 
                 {

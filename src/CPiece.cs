@@ -148,8 +148,9 @@ public class CPiece : MonoBehaviour
 				transform.position = new Vector3(newPosX, jumpHeight, newPosZ);
 
 				// The player dies once the jump is at least 65% done and within 0.885 units;
-				// distances are compared squared to avoid a square root.
-				if (step >= 0.65f && CSingleton<CGameManager>.Inst._player != null)
+				// distances are compared squared to avoid a square root. A dead player is not
+				// killed again.
+				if (step >= 0.65f && CSingleton<CGameManager>.Inst._player != null && CSingleton<CGameManager>.Inst._player.GetState() != State.DEAD)
 				{
 					float dist = (CSingleton<CGameManager>.Inst._player.transform.position - transform.position).sqrMagnitude;
 					
@@ -166,10 +167,10 @@ public class CPiece : MonoBehaviour
 					_movementParticleParent.transform.localScale = new Vector3(localParticleSize, localParticleSize,localParticleSize);
 				}
 			}
-			else
+			else if (CSingleton<CGameManager>.Inst._player != null && CSingleton<CGameManager>.Inst._player.GetState() != State.DEAD)
 			{
                 // After the jump ends the piece stays in EATING, so this check runs every frame
-                // until the state changes.
+                // until the player is dead or the state changes.
                 float dist = (CSingleton<CGameManager>.Inst._player.transform.position - transform.position).sqrMagnitude;
                 if (dist < Mathf.Pow(0.885f, 2.0f))
                 {

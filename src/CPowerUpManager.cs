@@ -51,7 +51,8 @@ public class CPowerUpManager : CSingleton<CPowerUpManager>
                 return true;
             }
         }
-        return false;
+        // The player's tile is taken also when no power-up is left.
+        return tileX == CSingleton<CGameManager>.Inst._player._currentTileX && tileY == CSingleton<CGameManager>.Inst._player._currentTileY;
     }
 
     public CPowerUp CheckIfTileOccupiedByPowerUp(float tileX, float tileY) {

@@ -71,7 +71,7 @@ public class CPowerUpSpawner : CSingleton<CPowerUpSpawner> {
         for (int i = 0; i < 5; i++) {
             if (CGameManager.Inst.CheckIfTileOccupied((int)rand, (int)CGameManager.Inst._player._currentTileY - CGameManager.Inst._instantiateLimit, false)) {
                 rand++;
-                rand = Mathf.Repeat(rand, 5);
+                rand = Mathf.Repeat(rand, 6);
             }
         }
 
@@ -106,7 +106,7 @@ public class CPowerUpSpawner : CSingleton<CPowerUpSpawner> {
             for (int j = 0; j < 5; j++) {
                 if (CGameManager.Inst.CheckIfTileOccupied((int)rand, (int)CGameManager.Inst._player._currentTileY - i * 12 - 12, false)) {
                     rand++;
-                    rand = Mathf.Repeat(rand, 5);
+                    rand = Mathf.Repeat(rand, 6);
                 }
             }
 

@@ -77,6 +77,8 @@ public class CRiseAndFade : MonoBehaviour
             yield return new WaitForEndOfFrame();
         }
 
+        // Reading .material made this popup its own copy, which goes with it.
+        Destroy(_rend.material);
         Destroy(transform.gameObject);
         yield return null;
     }

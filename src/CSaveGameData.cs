@@ -17,7 +17,7 @@ public class CSaveGameData
 
         }
     }
-    public int _version = 0;
+    public float _version = 0;
     public int _hasAlreadyPlayed;
     public int highscore;
 
@@ -229,10 +229,10 @@ public class CSaveGameData
                 for (int j = 0; j < aWorld[i]._levels.Length; j++)
                 {
                     aWorld[i]._levels[j] = new Level();
-                    // Old data is read at the new indices, so it must have at least as many worlds
-                    // and levels as the new layout. Unlock state and stars carry over, while
-                    // coins, highscore and time limit are reset to zero.
-                    if (_worlds != null && _worlds[i] != null && _worlds[i]._levels != null && _worlds[i]._levels[j] != null)
+                    // Old data is read at the new indices where it has them; new worlds and levels
+                    // start empty. Unlock state and stars carry over, while coins, highscore and
+                    // time limit are reset to zero.
+                    if (_worlds != null && i < _worlds.Length && _worlds[i] != null && _worlds[i]._levels != null && j < _worlds[i]._levels.Length && _worlds[i]._levels[j] != null)
                     {
                         aWorld[i]._levels[j]._unlocked = _worlds[i]._levels[j]._unlocked;
                         // Shares the old stars array, so its length stays whatever was saved
@@ -365,13 +365,14 @@ public class CSaveGameData
 
 
     /// <summary>
-    /// Builds a fresh instance with current defaults, carries the listed progress fields across,
-    /// then replaces _inst and writes it to disk. Fields not copied here, such as coins, volumes
-    /// and skins other than the listed ones, go back to their defaults.
+    /// Builds a fresh instance with current defaults and the current version, carries the listed
+    /// progress fields across, then replaces _inst and writes it to disk. Fields not copied here,
+    /// such as coins, volumes and skins other than the listed ones, go back to their defaults.
     /// </summary>
     static public void Create()
     {
         CSaveGameData aSaveGameData = new CSaveGameData();
+        aSaveGameData._version = CConstans._versionNumber;
         aSaveGameData.highscore = Inst.highscore;
         aSaveGameData.horseshoes = Inst.horseshoes;
 
@@ -419,11 +420,11 @@ public class CSaveGameData
         aSaveGameData._reportedCAch100Pawns = _inst._reportedCAch100Pawns;
         aSaveGameData._completedCAch100Pawns = _inst._completedCAch100Pawns;
 
-        // Walks the old world layout, so the new one built by FillEmptyValues must have at least
-        // as many worlds and levels per world.
-        for (int i = 0; i < _inst._worlds.Length; i++)
+        // Walks the worlds and levels that both layouts have; the rest of the new one keeps its
+        // defaults.
+        for (int i = 0; i < _inst._worlds.Length && i < aSaveGameData._worlds.Length; i++)
         {
-            for (int j = 0; j < _inst._worlds[i]._levels.Length; j++)
+            for (int j = 0; j < _inst._worlds[i]._levels.Length && j < aSaveGameData._worlds[i]._levels.Length; j++)
             {
                 // Copies level references, not values, so the fresh instance shares each Level
                 // object with the old one.

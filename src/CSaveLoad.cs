@@ -16,9 +16,10 @@ public static class CSaveLoad {
 
         BinaryFormatter bf = new BinaryFormatter();
         string path = GetFileName(aSaveFile);
-        FileStream file = File.Create(path);
-        bf.Serialize(file, aData);
-        file.Close();
+        using (FileStream file = File.Create(path))
+        {
+            bf.Serialize(file, aData);
+        }
     }
 
     public static bool Load<T>(ref T aData, string aSaveFile)
@@ -27,9 +28,10 @@ public static class CSaveLoad {
         if (File.Exists(path))
         {
             BinaryFormatter bf = new BinaryFormatter();
-            FileStream file = File.Open(path, FileMode.Open);
-            aData = (T)bf.Deserialize(file);
-            file.Close();
+            using (FileStream file = File.Open(path, FileMode.Open))
+            {
+                aData = (T)bf.Deserialize(file);
+            }
             return true;
         }
         return false;

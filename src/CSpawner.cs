@@ -82,8 +82,7 @@ public class CSpawner : CSingleton<CSpawner> {
 
     protected CPiece SpawnPiece(Spawnable aSpawnable, CPiece.PieceType aType)
     {
-        // Draws a lane from 0 to 5. Probing then wraps modulo 5, so lane 5 is only used when it is
-        // drawn and free.
+        // Draws a lane from 0 to 5. Probing wraps modulo 6, over every lane of the board.
         float lane = Mathf.FloorToInt(UnityEngine.Random.RandomRange(0, 6));
         // Tries up to five lanes in the spawn row. If all are taken, the piece still spawns in the
         // last lane tried.
@@ -92,7 +91,7 @@ public class CSpawner : CSingleton<CSpawner> {
             if(CSingleton<CGameManager>.Inst.CheckIfTileOccupied((int)lane, (int)CSingleton<CGameManager>.Inst._player._currentTileY - CSingleton<CGameManager>.Inst._instantiateLimit))
             {
                 lane++;
-                lane = Mathf.Repeat(lane, 5);
+                lane = Mathf.Repeat(lane, 6);
             }
         }
 
@@ -133,7 +132,7 @@ public class CSpawner : CSingleton<CSpawner> {
                 if (CSingleton<CGameManager>.Inst.CheckIfTileOccupied((int)lane, (int)CSingleton<CGameManager>.Inst._player._currentTileY - i-8))
                 {
                     lane++;
-                    lane = Mathf.Repeat(lane, 5);
+                    lane = Mathf.Repeat(lane, 6);
                 }
             }
             GameObject go = Instantiate(_spawnables[4]._prefab,

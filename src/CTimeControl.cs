@@ -272,11 +272,11 @@ public class CTimeControl : CSingleton<CTimeControl> {
 
     private void OnTimerHearts()
     {
-        // A full life count stops the refill only in the menu. Outside the menu a life is added
-        // even past the maximum.
-        if (CSaveGameData.Inst._lifes >= CSaveGameData.Inst._maxNumberOflifes && CSingleton<CGameManager>.Inst._isMenu)
+        // A full life count stops the refill; only the menu has the timer to hide.
+        if (CSaveGameData.Inst._lifes >= CSaveGameData.Inst._maxNumberOflifes)
         {
-            CSingleton<CCanvasManager>.Inst.HideHeartsTimer();
+            if (CSingleton<CGameManager>.Inst._isMenu)
+                CSingleton<CCanvasManager>.Inst.HideHeartsTimer();
             return;
         }
 

@@ -168,8 +168,8 @@ public class CTouchManager : MonoBehaviour
     /// <param name="touchPhase">Touch event phase and it is to select event delegate to invoke</param>
     private void HandleTouch(int touchFingerId, Vector3 touchPosition, TouchPhase touchPhase)
     {
-        // Stationary and Canceled phases match no case. A finger held still sends no Hold, and a
-        // canceled touch never sends Release.
+        // A finger held still sends Hold, as a held mouse button does, and a canceled touch sends
+        // Release.
         switch (touchPhase)
         {
             case TouchPhase.Began:
@@ -178,11 +178,13 @@ public class CTouchManager : MonoBehaviour
                     OnTouchDown(touchFingerId, touchPosition);
                 break;
             case TouchPhase.Moved:
+            case TouchPhase.Stationary:
                 // 터치 Hold 이벤트 일 경우 Hold 이벤트 콜백 리스트를 실행 및 전달
                 if (OnTouchHold != null)
                     OnTouchHold(touchFingerId, touchPosition);
                 break;
             case TouchPhase.Ended:
+            case TouchPhase.Canceled:
                 // 터치 Release 이벤트 일 경우 Release 이벤트 콜백 리스트를 실행 및 전달
                 if (OnTouchRelease != null)
                     OnTouchRelease(touchFingerId, touchPosition);

@@ -39,6 +39,9 @@ public class EndlessTests : CGameTest
             Wait(0.8f);
         }
         Assert.Equal(3f, manager._player._currentTileY);
+        // The coin on the last tile was collected and is gone, and the spawner counts only the rest.
+        Assert.DoesNotContain(CCollectibleManager.Inst._collectibles, c => c._currentTileY == 3f);
+        Assert.Equal(CCollectibleManager.Inst._collectibles.Count, CCollectibleSpawner.Inst.GetTotalCollectibles());
         // This turn's coin came 28 rows ahead of the knight.
         Assert.Contains(CCollectibleManager.Inst._collectibles, c => c._currentTileY == 3 - manager._instantiateLimit);
         // The rows that came ahead from behind took the theme of their chunk, rocks from row -10 on.

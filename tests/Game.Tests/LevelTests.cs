@@ -62,6 +62,8 @@ public class LevelTests : CGameTest
         Wait(2f);
         Assert.Equal(CGameManager.State.PLAYER_TURN, Manager.GetState());
         Assert.Equal(new Vector2(3, 10), Tile(Manager._player));
+        // The finish steps within the first rows leave the row the intro starts on flat.
+        Assert.Equal(0f, CBoard.Inst.GetTileTable(3, GameplayScene.StartRow + 5)._height);
         screen = Commands.Screen();
         Assert.DoesNotContain("_levelTitlePanel", screen);
         Assert.Contains("text: 0/10", screen);
@@ -177,11 +179,11 @@ public class LevelTests : CGameTest
         Assert.DoesNotContain("_continuePanel", Commands.Screen());
         Assert.DoesNotContain("_gameOverPanelLevels", Commands.Screen());
 
+        // The continue is used: the second loss goes straight to the game-over panel.
         Move(5, 6);
         Move(4, 4);
         Assert.Equal(CGameManager.State.GAME_OVER, manager.GetState());
         Wait(2.5f);
-        Commands.Press("CCanvasManager.CancelContinue");
         string screen = Commands.Screen();
         Assert.DoesNotContain("_continuePanel", screen);
         Assert.Contains("_gameOverPanelLevels", screen);

@@ -76,6 +76,11 @@ public class ProgressTests : CGameTest
         Assert.Equal(2, save._numberOfPowerUp0);
         Assert.Equal(1, save._worlds[0]._levels[0]._stars[0]);
         Assert.Equal(1, save._worlds[0]._levels[1]._unlocked);
+
+        // The carried-over save is of the current version, so the next start keeps it as it is.
+        Restart();
+        CSaveGameData.CheckVersion();
+        Assert.Equal(CConstans._versionNumber, CSaveGameData.Inst._version);
     }
 
     [Fact]

@@ -179,6 +179,13 @@ public class StoreTests : CGameTest
         Assert.Equal(7, CSaveGameData.Inst._lifes);
         DateTime expiry = DateTime.FromBinary(Convert.ToInt64(PlayerPrefs.GetString("timerHearts")));
         Assert.InRange((expiry - UnbiasedTime.Instance.Now()).TotalMinutes, 19.9, 20.0);
+
+        // Out of the menu, the refill stops at the maximum too.
+        Wait(3f);
+        Assert.Equal(EndlessScene.BuildIndex, SceneManager.GetActiveScene().buildIndex);
+        UnityEngine.Object.FindObjectOfType<CTimeControl>()._expiryTimeHeartTimer = UnbiasedTime.Instance.Now().AddMinutes(-41);
+        Wait(0.1f);
+        Assert.Equal(8, CSaveGameData.Inst._lifes);
     }
 
     [Fact]
