@@ -581,10 +581,10 @@ public class CGameManager : CSingleton<CGameManager>, IAnimationEvent
             // stored straight into the save.
             if (CSaveGameData.Inst._worlds[CSingleton<CGame>.Inst._currentWorld - 1]._levels[_level - 1]._stars[1] == 0)
             {
-                bool _mission0 = CSingleton<CGame>.Inst._levelMissions[CSingleton<CGame>.Inst._currentLevel].CheckCompleted();
-                int _completed = CSaveGameData.Inst._worlds[CSingleton<CGame>.Inst._currentWorld - 1]._levels[_level - 1]._stars[1] = (_mission0) ? 1 : 0;
+                bool missionCompleted = CSingleton<CGame>.Inst._levelMissions[CSingleton<CGame>.Inst._currentLevel].CheckCompleted();
+                int secondStar = CSaveGameData.Inst._worlds[CSingleton<CGame>.Inst._currentWorld - 1]._levels[_level - 1]._stars[1] = (missionCompleted) ? 1 : 0;
 
-                if (_completed == 1)
+                if (secondStar == 1)
                 {
                     CSingleton<CCanvasManager>.Inst._showSecondStar = true;
 
@@ -767,10 +767,10 @@ public class CGameManager : CSingleton<CGameManager>, IAnimationEvent
             // When replaying an older level, the newest unlocked level is checked instead: it must
             // already have its clear star and the star total must be met. This way stars earned on
             // replays can open the next level.
-            int _levelInt = CSaveGameData.Inst._lastLevelUnlocked -1;
+            int lastUnlockedIndex = CSaveGameData.Inst._lastLevelUnlocked -1;
 
-            int _world = ((_levelInt + 15) / 15);
-            int _level = _levelInt + 1 - (_world - 1) * 15;
+            int _world = ((lastUnlockedIndex + 15) / 15);
+            int _level = lastUnlockedIndex + 1 - (_world - 1) * 15;
             Debug.Log("check if won level : world " + _world + " level " + _level);
 
             if (CSaveGameData.Inst._worlds[_world - 1]._levels[_level - 1]._stars[0] == 1 &&
@@ -1911,10 +1911,10 @@ public class CGameManager : CSingleton<CGameManager>, IAnimationEvent
             int _level = aLevelIndex;
 
             int _world = ((_level + 15) / 15);
-            int _levelClamped = _level + 1 - (_world - 1) * 15;
+            int levelInWorld = _level + 1 - (_world - 1) * 15;
             // Unlocked levels offer play. Locked levels whose star requirement is already met get
             // the locked popup. Otherwise the popup says more stars are needed.
-            if (CSaveGameData.Inst._worlds[_world - 1]._levels[_levelClamped - 1]._unlocked == 1)
+            if (CSaveGameData.Inst._worlds[_world - 1]._levels[levelInWorld - 1]._unlocked == 1)
             {
                 CSingleton<CGame>.Inst.ShowLevelPopUp();
             }
