@@ -11,10 +11,10 @@ public class CChest : CCollectible
 		_type = CollectibleType.LEVEL_CHEST;
 	}
 
-	public void SetActive(bool aBool)
+	public void SetActive(bool aActive)
 	{
-		_active = aBool;
-		gameObject.SetActive(aBool);
+		_active = aActive;
+		gameObject.SetActive(aActive);
 	}
 
 	public override void SetState(State aState)
