@@ -137,9 +137,9 @@ public class CSaveGameData
         {
             CSaveGameData._inst = new CSaveGameData();
 
-            bool aresult = CSaveLoad.Load<CSaveGameData>(ref _inst, SAVEFILE); // overwrite the setting structure with saved settings.
+            bool aLoaded = CSaveLoad.Load<CSaveGameData>(ref _inst, SAVEFILE); // overwrite the setting structure with saved settings.
 
-            if(aresult == false)
+            if(aLoaded == false)
             {
                 CSaveLoad.Save<CSaveGameData>(Inst, SAVEFILE);
             }
@@ -344,9 +344,9 @@ public class CSaveGameData
         // Turns a 1-based overall level number into a world and a slot, 15 levels per world.
         // Example: level 17 gives levelindex 16, world (16+15)/15 = 2, slot 17-15 = 2, so
         // _worlds[1]._levels[1]. Level 15 gives world 2 of (14+15)/15 = 1, slot 15.
-        int aWorldPerPack = (levelindex + 15) / 15;
-        int aLevelInWolrd = ((levelindex + 1) - ((aWorldPerPack - 1) * 15));
-        _worlds[(aWorldPerPack - 1)]._levels[(aLevelInWolrd - 1)]._unlocked = 1;
+        int aWorldNumber = (levelindex + 15) / 15;
+        int aLevelInWorld = ((levelindex + 1) - ((aWorldNumber - 1) * 15));
+        _worlds[(aWorldNumber - 1)]._levels[(aLevelInWorld - 1)]._unlocked = 1;
         // Counts one more unlock on every call, even when that level was already unlocked.
         _lastLevelUnlocked += 1;
     }
