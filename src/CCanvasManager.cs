@@ -763,16 +763,16 @@ public class CCanvasManager : CSingleton<CCanvasManager>
             // The view list is rebuilt on every call. It holds only the views created in this
             // call.
             _missionsView = new List<CMissionView>();
-            GridLayoutGroup VLG = _missionsParent.GetComponent<GridLayoutGroup>();
-            int missions = CSingleton<CGame>.Inst._levelMissions[CSingleton<CGame>.Inst._currentLevel]._missions.Count;
+            GridLayoutGroup missionsGrid = _missionsParent.GetComponent<GridLayoutGroup>();
+            int missionCount = CSingleton<CGame>.Inst._levelMissions[CSingleton<CGame>.Inst._currentLevel]._missions.Count;
 
             // Spacing is reset first so that the 50-unit gap used for exactly two missions does
             // not carry over to other counts.
-            VLG.spacing = Vector2.zero;
-            if (missions == 2)
-            { VLG.spacing = new Vector2(50.0f, 0.0f); }
+            missionsGrid.spacing = Vector2.zero;
+            if (missionCount == 2)
+            { missionsGrid.spacing = new Vector2(50.0f, 0.0f); }
 
-            for (int i = 0; i < missions; i++)
+            for (int i = 0; i < missionCount; i++)
             {
                 GameObject go = Instantiate(_missionPrefab, _missionsParent.transform);
                 // The prefab is placed at the parent's origin at 0.75 scale. The grid layout then
@@ -939,26 +939,26 @@ public class CCanvasManager : CSingleton<CCanvasManager>
         // The upgrade tier is the life cap minus 5, so a cap of 5 reads price entry 0 and a cap of
         // 7 reads entry 2. When the tier is past the end of the table, the price texts keep
         // whatever they showed before.
-        int number = CSaveGameData.Inst._maxNumberOflifes - 5;
+        int tier = CSaveGameData.Inst._maxNumberOflifes - 5;
 
-        if(number < CConstans._heartsUpgradePrice.Length)
+        if(tier < CConstans._heartsUpgradePrice.Length)
         {
-            _heartsUpgradePrice.text = CConstans._heartsUpgradePrice[number].ToString();
-            _heartsUpgradeGemPrice.text = CConstans._heartsUpgradePriceGems[number].ToString();
+            _heartsUpgradePrice.text = CConstans._heartsUpgradePrice[tier].ToString();
+            _heartsUpgradeGemPrice.text = CConstans._heartsUpgradePriceGems[tier].ToString();
         }
 
-        number = CSaveGameData.Inst._powerUp0Level;
-        if (number < CConstans._powerUp0UpgradePrice.Length)
+        tier = CSaveGameData.Inst._powerUp0Level;
+        if (tier < CConstans._powerUp0UpgradePrice.Length)
         {
-            _swordUpgradePrice.text = CConstans._powerUp0UpgradePrice[number].ToString();
-            _swordUpgradeGemPrice.text = CConstans._powerUp0UpgradePriceGems[number].ToString();
+            _swordUpgradePrice.text = CConstans._powerUp0UpgradePrice[tier].ToString();
+            _swordUpgradeGemPrice.text = CConstans._powerUp0UpgradePriceGems[tier].ToString();
         }
 
-        number = CSaveGameData.Inst._powerUp1Level;
-        if (number < CConstans._powerUp1UpgradePrice.Length)
+        tier = CSaveGameData.Inst._powerUp1Level;
+        if (tier < CConstans._powerUp1UpgradePrice.Length)
         {
-            _iceUpgradePrice.text = CConstans._powerUp1UpgradePrice[number].ToString();
-            _iceUpgradeGemPrice.text = CConstans._powerUp1UpgradePriceGems[number].ToString();
+            _iceUpgradePrice.text = CConstans._powerUp1UpgradePrice[tier].ToString();
+            _iceUpgradeGemPrice.text = CConstans._powerUp1UpgradePriceGems[tier].ToString();
         }
 
         CheckSwordMaxed();
@@ -1227,9 +1227,9 @@ public class CCanvasManager : CSingleton<CCanvasManager>
         {
             _heartsUpgradeNotMax.SetActive(true);
             _heartsUpgradeMax.SetActive(false);
-            int number = CSaveGameData.Inst._maxNumberOflifes - 5;
+            int tier = CSaveGameData.Inst._maxNumberOflifes - 5;
 
-            _heartsUpgradePrice.text = CConstans._heartsUpgradePrice[number].ToString();
+            _heartsUpgradePrice.text = CConstans._heartsUpgradePrice[tier].ToString();
         }
     }
 
@@ -1282,9 +1282,9 @@ public class CCanvasManager : CSingleton<CCanvasManager>
         _heartsUpgradeTimerParent.SetActive(true);
         _heartsUpgradeMax.SetActive(false);
         _heartsUpgradeNotMax.SetActive(false);
-        int number = CSaveGameData.Inst._maxNumberOflifes - 5;
+        int tier = CSaveGameData.Inst._maxNumberOflifes - 5;
 
-        _heartsUpgradeGemPrice.text = CConstans._heartsUpgradePriceGems[number].ToString();
+        _heartsUpgradeGemPrice.text = CConstans._heartsUpgradePriceGems[tier].ToString();
     }
 
     public void ShowUpgradeSwordTimer()
@@ -1670,28 +1670,28 @@ public class CCanvasManager : CSingleton<CCanvasManager>
     #endregion
 
     #region winScreenCorroutines
-    public IEnumerator GrowScalePingPong(GameObject aGameObejct, float aDuration)
+    public IEnumerator GrowScalePingPong(GameObject aGameObject, float aDuration)
     {
         float time = 0.0f;
         // The duration is split evenly between growing and shrinking. For example, 0.3 s gives
         // 0.15 s up to 1.5x scale and 0.15 s back down. Both Slerp and Lerp clamp t, so a final
         // step past 1 still lands exactly on the target.
         float maxTime = aDuration / 2.0f;
-        Vector3 startScale = aGameObejct.transform.localScale;
+        Vector3 startScale = aGameObject.transform.localScale;
         Vector3 finalScale = startScale * 1.5f;
         // Only x and y grow. z keeps its starting value.
         finalScale.z = startScale.z;
         while (time / maxTime <= 1.0f)
         {
             time += Time.deltaTime;
-            aGameObejct.transform.localScale = Vector3.Slerp(startScale, finalScale, time / maxTime);
+            aGameObject.transform.localScale = Vector3.Slerp(startScale, finalScale, time / maxTime);
             yield return new WaitForEndOfFrame();
         }
         time = 0.0f;
         while (time / maxTime <= 1.0f)
         {
             time += Time.deltaTime;
-            aGameObejct.transform.localScale = Vector3.Slerp(finalScale, startScale, time / maxTime);
+            aGameObject.transform.localScale = Vector3.Slerp(finalScale, startScale, time / maxTime);
             yield return new WaitForEndOfFrame();
         }
         yield return null;
