@@ -360,8 +360,6 @@ public class CCanvasManager : CSingleton<CCanvasManager>
             // In endless mode the level win panel is reused. It shows the global highscore, and it
             // skips the stars, key and horseshoe count.
             _winPanelLevels.active = true;
-            int world = (CSingleton<CGame>.Inst._currentLevel + 15) / 15;
-            int level = (CSingleton<CGame>.Inst._currentLevel + 1) - (world - 1) * 15;
             _winPanelLevelsText.text = "Level " + (CSingleton<CGame>.Inst._currentLevel + 1);
             _winHighscoreGameOverLevels.text = CSaveGameData.Inst.highscore.ToString();
             _winScoreGameOverLevels.text = CSingleton<CGameManager>.Inst.GetScore().ToString();
@@ -1248,9 +1246,8 @@ public class CCanvasManager : CSingleton<CCanvasManager>
         {
             _swordUpgradeMax.SetActive(false);
             _swordUpgradeNotMax.SetActive(true);
-            int number = CSaveGameData.Inst._powerUp0Level;
 
-            _swordUpgradePrice.text = CConstans._powerUp0UpgradePrice[number].ToString();
+            _swordUpgradePrice.text = CConstans._powerUp0UpgradePrice[CSaveGameData.Inst._powerUp0Level].ToString();
         }
     }
     public void HideUpgradeIceTimer()
@@ -1267,9 +1264,8 @@ public class CCanvasManager : CSingleton<CCanvasManager>
         {
             _iceUpgradeMax.SetActive(false);
             _iceUpgradeNotMax.SetActive(true);
-            int number = CSaveGameData.Inst._powerUp1Level;
 
-            _iceUpgradePrice.text = CConstans._powerUp1UpgradePrice[number].ToString();
+            _iceUpgradePrice.text = CConstans._powerUp1UpgradePrice[CSaveGameData.Inst._powerUp1Level].ToString();
         }
     }
 
@@ -1292,9 +1288,8 @@ public class CCanvasManager : CSingleton<CCanvasManager>
         _swordUpgradeTimerParent.SetActive(true);
         _swordUpgradeMax.SetActive(false);
         _swordUpgradeNotMax.SetActive(false);
-        int number = CSaveGameData.Inst._powerUp0Level;
 
-        _swordUpgradeGemPrice.text = CConstans._powerUp0UpgradePriceGems[number].ToString();
+        _swordUpgradeGemPrice.text = CConstans._powerUp0UpgradePriceGems[CSaveGameData.Inst._powerUp0Level].ToString();
 
     }
     public void ShowUpgradeIceTimer()
@@ -1303,8 +1298,7 @@ public class CCanvasManager : CSingleton<CCanvasManager>
         _iceUpgradeMax.SetActive(false);
         _iceUpgradeNotMax.SetActive(false);
 
-        int number = CSaveGameData.Inst._powerUp1Level;
-        _iceUpgradeGemPrice.text = CConstans._powerUp1UpgradePriceGems[number].ToString();
+        _iceUpgradeGemPrice.text = CConstans._powerUp1UpgradePriceGems[CSaveGameData.Inst._powerUp1Level].ToString();
     }
 
 
@@ -1515,8 +1509,7 @@ public class CCanvasManager : CSingleton<CCanvasManager>
     /// </summary>
     public void UpdateSkinsInStore()
     {
-        int index = CSaveGameData.Inst._skinIndex;
-        SelectSkinStore(index);
+        SelectSkinStore(CSaveGameData.Inst._skinIndex);
     }
 
     public void BuyGems(int numberOfGems)
@@ -1750,20 +1743,17 @@ public class CCanvasManager : CSingleton<CCanvasManager>
     #region OptionsPanelAjustments
     public void AdjustMusicVolume()
     {
-        float value = _musicSlider.value;
-        CAudioManager.Inst.AdjustMusicVolume(value);
+        CAudioManager.Inst.AdjustMusicVolume(_musicSlider.value);
     }
 
     public void AdjustSfxVolume()
     {
-        float value = _sfxSlider.value;
-        CAudioManager.Inst.AdjustSfxVolume(value);
+        CAudioManager.Inst.AdjustSfxVolume(_sfxSlider.value);
     }
 
     public void AdjustCameraShake()
     {
-        float value = _shakeSlider.value;
-        CSingleton<CGameManager>.Inst._camera.AdjustShakeIntensity(value);
+        CSingleton<CGameManager>.Inst._camera.AdjustShakeIntensity(_shakeSlider.value);
     }
 
     public void SetButtonDisplay()
