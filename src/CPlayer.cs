@@ -114,7 +114,7 @@ public class CPlayer : CPiece
                     if (!_landed)
                     {
                         _landed = true;
-                        GameObject particle = Instantiate(_landParticle, new Vector3(0.5f, -0.37f, 0.5f) + new Vector3(_currentTileX, _finalHeight, _currentTileY), Quaternion.Euler(-90, 0, 0));
+                        Instantiate(_landParticle, new Vector3(0.5f, -0.37f, 0.5f) + new Vector3(_currentTileX, _finalHeight, _currentTileY), Quaternion.Euler(-90, 0, 0));
                         CAudioManager.Inst.PlaySFX("jump_" + _stepNumber,false,false,0f,null, 0.2f);
                         _stepNumber+=1 ;
                         if (_stepNumber > _maxStepNumber)
@@ -189,7 +189,7 @@ public class CPlayer : CPiece
 
                 Debug.Log("clicks the level");
                 RaycastHit hit;
-                bool didHitTile = Physics.Raycast(Camera.main.ScreenPointToRay(Input.mousePosition), out hit);
+                Physics.Raycast(Camera.main.ScreenPointToRay(Input.mousePosition), out hit);
                 // The hit is read from the collider's parent, so each tile's collider must be a
                 // child of the tile's root.
                 if (hit.collider != null)
@@ -207,13 +207,13 @@ public class CPlayer : CPiece
             bool overCanvas = false;
             if (overCanvas) return;
             RaycastHit hit;
-            bool didHitTile = Physics.Raycast(Camera.main.ScreenPointToRay(Input.mousePosition), out hit);
+            Physics.Raycast(Camera.main.ScreenPointToRay(Input.mousePosition), out hit);
             if (hit.collider != null && hit.collider.gameObject.GetComponentInParent<CTile>() != null)
             {
                 float dephTile = hit.collider.transform.parent.transform.position.z;
                 if(LegalFinalPosition(hit.collider.transform.parent.transform.position.x, dephTile))
                 {
-                    hit.collider.gameObject.GetComponentInParent<CTile>().Hover(1);
+                    hit.collider.gameObject.GetComponentInParent<CTile>().Hover((int)CTile.TileColor.Green);
                 }
                 else
                 {
@@ -287,9 +287,9 @@ public class CPlayer : CPiece
                 }
                 else
                 {
-                    Vector3 temp = transform.position;
-                    temp.z = 12f;
-                    CGameManager.Inst._camera.GoToPosition(temp);
+                    Vector3 cappedPosition = transform.position;
+                    cappedPosition.z = 12f;
+                    CGameManager.Inst._camera.GoToPosition(cappedPosition);
                 }
                 CGameManager.Inst._continued = false;
             }
@@ -429,12 +429,7 @@ public class CPlayer : CPiece
 
             // Snaps back onto the tile centre in case a scripted move or a fall left it slightly
             // off.
-            float fixedX = _currentTileX;
-            float fixedZ = _currentTileY;
-            float fixedY = _finalHeight;
-
-            float tempY = fixedY;
-            transform.position = new Vector3(fixedX, tempY, fixedZ);
+            transform.position = new Vector3(_currentTileX, _finalHeight, _currentTileY);
 
 
             ShowPossibleTiles();
@@ -599,7 +594,7 @@ public class CPlayer : CPiece
     /// The offsets are subtracted from the current tile, so a positive aTileY moves forward, toward
     /// lower Z. The default heights of 0 mean a flat path unless heights are passed in.
     /// </summary>
-    public IEnumerator MoveToTileRoutine(int aTileX, int aTileY, float aSpeed = 1.4f, float aMaxTime = 0.4f, float astartingHeight = 0f, float afinalHeight = 0f, bool showLandParticle = true, bool playLandingSound = true)
+    public IEnumerator MoveToTileRoutine(int aTileX, int aTileY, float aSpeed = 1.4f, float aMaxTime = 0.4f, float aStartingHeight = 0f, float aFinalHeight = 0f, bool showLandParticle = true, bool playLandingSound = true)
     {
         _anim.SetBool("jumpLong", false);
         _anim.SetBool("jumpWide", false);
@@ -643,9 +638,6 @@ public class CPlayer : CPiece
 
         _landed = false;
 
-        float startingHeight = astartingHeight;
-        float finalHeight = afinalHeight;
-
         // The fraction can pass 1 on the last frame, so the end point can overshoot slightly.
         // Nothing snaps it back here; IDLE does that.
         while (fraction <= 1f)
@@ -654,7 +646,7 @@ public class CPlayer : CPiece
             fraction = time / maxTime;
             float tempX = Mathf.Lerp(_lastTileX, _currentTileX, _sideCurve.Evaluate(fraction));
             float tempZ = Mathf.Lerp(_lastTileY, _currentTileY, _dephCurve.Evaluate(fraction));
-            float height = Mathf.Lerp(startingHeight, finalHeight, fraction);
+            float height = Mathf.Lerp(aStartingHeight, aFinalHeight, fraction);
             float tempY = Mathf.Lerp(0, 1, _hightCurve.Evaluate(fraction)) + height;
             transform.position = new Vector3(tempX, tempY, tempZ);
 
@@ -665,11 +657,11 @@ public class CPlayer : CPiece
                     _landed = true;
                     if (showLandParticle)
                     {
-                        GameObject particle = Instantiate(_landParticle, new Vector3(0.5f, -0.37f, 0.5f) + new Vector3(_currentTileX, height, _currentTileY), Quaternion.Euler(-90, 0, 0));
+                        Instantiate(_landParticle, new Vector3(0.5f, -0.37f, 0.5f) + new Vector3(_currentTileX, height, _currentTileY), Quaternion.Euler(-90, 0, 0));
                     }
                     else
                     {
-                        GameObject particle = Instantiate(_landParticlev2, new Vector3(0.5f, -0.37f, 0.5f) + new Vector3(_currentTileX, height, _currentTileY), Quaternion.Euler(-90, 0, 0));
+                        Instantiate(_landParticlev2, new Vector3(0.5f, -0.37f, 0.5f) + new Vector3(_currentTileX, height, _currentTileY), Quaternion.Euler(-90, 0, 0));
                     }
 
                     if (playLandingSound)
@@ -751,7 +743,7 @@ public class CPlayer : CPiece
         if (powerUp != null && powerUp.GetState() != CPowerUp.State.COLLECTED && powerUp.GetState() != CPowerUp.State.DEAD)
         {
             Debug.Log(powerUp.name);
-            if ((int)powerUp._type == (int)CPowerUp.PowerUpType.SWORD)
+            if (powerUp._type == CPowerUp.PowerUpType.SWORD)
             {
                 if (CGameManager.Inst.AddPowerUp(0))
                 {
@@ -759,7 +751,7 @@ public class CPlayer : CPiece
                 }
             }
 
-            if ((int)powerUp._type == (int)CPowerUp.PowerUpType.ICE)
+            if (powerUp._type == CPowerUp.PowerUpType.ICE)
             {
                 if (CGameManager.Inst.AddPowerUp(1))
                 {
@@ -781,7 +773,7 @@ public class CPlayer : CPiece
         {
             while (collected != null && (collected.GetState() != CCollectible.State.COLLECTED && collected.GetState() != CCollectible.State.DEAD))
             {
-                if ((int)collected._type == (int)CCollectible.CollectibleType.COIN)
+                if (collected._type == CCollectible.CollectibleType.COIN)
                 {
 
                     CGameManager.Inst.AddHorseshoe(collected._coinValue);
