@@ -120,21 +120,19 @@ public class CBoard : CSingleton<CBoard>
             rowTable._tiles = new List<CTileTable>();
             rowTable._y = i;
 
-            List<GameObject> row = new List<GameObject>();
-
             GameObject rowObject = new GameObject("row" + i);
             rowObject.transform.parent = transform;
             for (int j = 0; j < _map_width; j++)
             {
 
-                float xPos = 0;
+                float yPos = 0;
                 float xRot = 0;
                 float yRot = 0;
                 float zRot = 0;
                 Vector3 rotation = new Vector3(xRot, zRot, yRot);
                 // The row object stays at the world origin and each tile carries its own world z.
                 // Recycling therefore moves the row object, not the individual tiles.
-                CTile tile = Instantiate(_tileAsset, new Vector3(j, xPos, -i + (_map_lenght - _map_start)), Quaternion.Euler(rotation), rowObject.transform).GetComponent<CTile>();
+                CTile tile = Instantiate(_tileAsset, new Vector3(j, yPos, -i + (_map_lenght - _map_start)), Quaternion.Euler(rotation), rowObject.transform).GetComponent<CTile>();
                 // The theme is chosen by each tile's own z, so a single row always gets one world.
                 int world = CChunkManager.Inst.GetWorld(tile.transform.position.z);
                 // Checker pattern: tiles where (i + j) is even get type 2 and tiles where it is
@@ -142,15 +140,15 @@ public class CBoard : CSingleton<CBoard>
                 // columns, because -1 % 2 is -1 in C#.
                 if (j % 2 == 0 && i % 2 == 0)
                 {
-                    tile.SetType(2, world);
+                    tile.SetType(CTile.BLACK, world);
                 }
                 else if (j % 2 != 0 && i % 2 != 0)
                 {
-                    tile.SetType(2, world);
+                    tile.SetType(CTile.BLACK, world);
                 }
                 else
                 {
-                    tile.SetType(1, world);
+                    tile.SetType(CTile.WHITE, world);
                 }
                 // The (int) cast is exact only because positions are whole numbers. A fractional z
                 // would truncate toward zero and the lookup would miss.
@@ -224,8 +222,6 @@ public class CBoard : CSingleton<CBoard>
 
                 }
                 
-                row.Add(tile.gameObject);
-
             }
             _map.Add(rowObject);
             _mapTable.Add(rowTable);
@@ -259,34 +255,31 @@ public class CBoard : CSingleton<CBoard>
             rowTable._tiles = new List<CTileTable>();
             rowTable._y = i;
 
-            List<GameObject> row = new List<GameObject>();
-
             GameObject rowObject = new GameObject("row" + i);
             rowObject.transform.parent = transform;
             for (int j = -10; j < _map_width + 10; j++)
             {
 
-                float xPos = 0;
+                float yPos = 0;
                 float xRot = 0;
                 float yRot = 0;
                 float zRot = 0;
                 Vector3 rotation = new Vector3(xRot, zRot, yRot);
-                CTile tile = Instantiate(_tileAsset, new Vector3(j, xPos, -i + (_map_lenght - _map_start)), Quaternion.Euler(rotation), rowObject.transform).GetComponent<CTile>();
+                CTile tile = Instantiate(_tileAsset, new Vector3(j, yPos, -i + (_map_lenght - _map_start)), Quaternion.Euler(rotation), rowObject.transform).GetComponent<CTile>();
                 int world = 1;
                 if (j % 2 == 0 && i % 2 == 0)
                 {
-                    tile.SetType(2, world);
+                    tile.SetType(CTile.BLACK, world);
                 }
                 else if (j % 2 != 0 && i % 2 != 0)
                 {
-                    tile.SetType(2, world);
+                    tile.SetType(CTile.BLACK, world);
                 }
                 else
                 {
-                    tile.SetType(1, world);
+                    tile.SetType(CTile.WHITE, world);
                 }
 
-                row.Add(tile.gameObject);
                 rowTable._tiles.Add(new CTileTable((int)tile.transform.position.x, (int)tile.transform.position.z, tile._height));
 
             }
@@ -300,34 +293,31 @@ public class CBoard : CSingleton<CBoard>
             rowTable._tiles = new List<CTileTable>();
             rowTable._y = i;
 
-            List<GameObject> row = new List<GameObject>();
-
             GameObject rowObject = new GameObject("row" + i);
             rowObject.transform.parent = transform;
             for (int j = -10; j < _map_width + 10; j++)
             {
 
-                float xPos = 0;
+                float yPos = 0;
                 float xRot = 0;
                 float yRot = 0;
                 float zRot = 0;
                 Vector3 rotation = new Vector3(xRot, zRot, yRot);
-                CTile tile = Instantiate(_tileAsset, new Vector3(j, xPos, -i + (_map_lenght - _map_start)), Quaternion.Euler(rotation), rowObject.transform).GetComponent<CTile>();
+                CTile tile = Instantiate(_tileAsset, new Vector3(j, yPos, -i + (_map_lenght - _map_start)), Quaternion.Euler(rotation), rowObject.transform).GetComponent<CTile>();
                 int world = 2;
                 if (j % 2 == 0 && i % 2 == 0)
                 {
-                    tile.SetType(2, world);
+                    tile.SetType(CTile.BLACK, world);
                 }
                 else if (j % 2 != 0 && i % 2 != 0)
                 {
-                    tile.SetType(2, world);
+                    tile.SetType(CTile.BLACK, world);
                 }
                 else
                 {
-                    tile.SetType(1, world);
+                    tile.SetType(CTile.WHITE, world);
                 }
 
-                row.Add(tile.gameObject);
                 rowTable._tiles.Add(new CTileTable((int)tile.transform.position.x, (int)tile.transform.position.z, tile._height));
 
             }
@@ -341,34 +331,31 @@ public class CBoard : CSingleton<CBoard>
             rowTable._tiles = new List<CTileTable>();
             rowTable._y = i;
 
-            List<GameObject> row = new List<GameObject>();
-
             GameObject rowObject = new GameObject("row" + i);
             rowObject.transform.parent = transform;
             for (int j = -10; j < _map_width + 10; j++)
             {
 
-                float xPos = 0;
+                float yPos = 0;
                 float xRot = 0;
                 float yRot = 0;
                 float zRot = 0;
                 Vector3 rotation = new Vector3(xRot, zRot, yRot);
-                CTile tile = Instantiate(_tileAsset, new Vector3(j, xPos, -i + (_map_lenght - _map_start)), Quaternion.Euler(rotation), rowObject.transform).GetComponent<CTile>();
+                CTile tile = Instantiate(_tileAsset, new Vector3(j, yPos, -i + (_map_lenght - _map_start)), Quaternion.Euler(rotation), rowObject.transform).GetComponent<CTile>();
                 int world = 3;
                 if (j % 2 == 0 && i % 2 == 0)
                 {
-                    tile.SetType(2, world);
+                    tile.SetType(CTile.BLACK, world);
                 }
                 else if (j % 2 != 0 && i % 2 != 0)
                 {
-                    tile.SetType(2, world);
+                    tile.SetType(CTile.BLACK, world);
                 }
                 else
                 {
-                    tile.SetType(1, world);
+                    tile.SetType(CTile.WHITE, world);
                 }
 
-                row.Add(tile.gameObject);
                 rowTable._tiles.Add(new CTileTable((int)tile.transform.position.x, (int)tile.transform.position.z, tile._height));
 
             }
@@ -562,7 +549,7 @@ public class CBoard : CSingleton<CBoard>
     /// Scans every row. If more than one entry matches, the last one wins. Returns null when
     /// nothing matches.
     /// </summary>
-    public CTile GetTile(int aTilex, int aTileY)
+    public CTile GetTile(int aTileX, int aTileY)
     {
         float mapListIndex = -1;
         float mapTileIndex = -1;
@@ -571,7 +558,7 @@ public class CBoard : CSingleton<CBoard>
             List<CTileTable> row = _mapTable[i]._tiles;
             for (int j = 0; j < row.Count; j++)
             {
-                if (row[j]._x == aTilex && row[j]._y == aTileY)
+                if (row[j]._x == aTileX && row[j]._y == aTileY)
                 {
                     mapListIndex = i;
                     mapTileIndex = j;
@@ -596,7 +583,7 @@ public class CBoard : CSingleton<CBoard>
     /// Returns the first match. On a miss it returns a new (0, 0, 0) entry that is not part of the
     /// table, so any change made to it is lost.
     /// </summary>
-    public CTileTable GetTileTable(int aTilex, int aTileY)
+    public CTileTable GetTileTable(int aTileX, int aTileY)
     {
         CTileTable tileTable = new CTileTable(0, 0, 0);
         for (int i = 0; i < _mapTable.Count; i++)
@@ -604,7 +591,7 @@ public class CBoard : CSingleton<CBoard>
             List<CTileTable> row = _mapTable[i]._tiles;
             for (int j = 0; j < row.Count; j++)
             {
-                if (row[j]._x == aTilex && row[j]._y == aTileY)
+                if (row[j]._x == aTileX && row[j]._y == aTileY)
                 {
                     tileTable = row[j];
                     return tileTable;
@@ -624,7 +611,6 @@ public class CBoard : CSingleton<CBoard>
     public void CheckForTiles(float zPosition)
     {
         GameObject row = _map[0];
-        float rowPosition = _map[0].transform.position.z;
         float tileinRow = row.transform.GetChild(0).position.z;
 
         Debug.Log("fist tile is at " + tileinRow + " position is " + zPosition);
@@ -664,7 +650,6 @@ public class CBoard : CSingleton<CBoard>
                 _mapTable.Insert(0, rowTable);
 
                 row = _map[0];
-                rowPosition = _map[0].transform.position.z;
                 tileinRow = row.transform.GetChild(0).position.z;
                 Debug.Log(tileinRow + " must transform to carpet");
                 // Rows that end up at z 11 or higher are restyled as the starting line, and rows
