@@ -275,10 +275,10 @@ public class CCamera : MonoBehaviour
             }
             // The eased move takes 5 s.
             transform.position = Mathfx.Hermite(transform.position, _desiredPosition, _timeInState / 5f);
-            float state = (transform.position - _desiredPosition).sqrMagnitude;
+            float sqrDistance = (transform.position - _desiredPosition).sqrMagnitude;
             // A squared distance under 0.05 is about 0.22 units. From there the menu state takes
             // over and the first-entry flag is cleared.
-            if (state < 0.05f)
+            if (sqrDistance < 0.05f)
             {
                 SetState(State.MENU);
                 if (CSingleton<CGame>.Inst._firstTimeEntryMenu)
@@ -374,7 +374,7 @@ public class CCamera : MonoBehaviour
     /// Every change resets _timeInState, which the timed states use as their clock, and records the
     /// state it replaced.
     /// </summary>
-    public void SetState(State aState, bool secondaryBool = false)
+    public void SetState(State aState, bool aAlignXToPlayer = false)
     {
         _previousState = _state;
         _state = aState;
@@ -422,7 +422,7 @@ public class CCamera : MonoBehaviour
             // z -4.
             _lerpFinalPosition = _lerpStartingPosition + (CSingleton<CGameManager>.Inst._player.transform.position - _lerpStartingPosition) / 2.5f;
 
-            if (secondaryBool)
+            if (aAlignXToPlayer)
             {
                 // Optionally the zoom centres X half a unit to the player's right.
                 _lerpFinalPosition.x = CSingleton<CGameManager>.Inst._player.transform.position.x + 0.5f;
