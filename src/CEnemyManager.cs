@@ -309,10 +309,8 @@ public class CEnemyManager : CSingleton<CEnemyManager>
 
     public float CalculateVelocity(float aNumberOfTimes)
     {
-        float num = _incrementPerTile;
-        float num2 = _moveSpeedPertile;
-        float num3 = num2;
-        string text = string.Empty;
+        float baseSpeed = _moveSpeedPertile;
+        float velocity = baseSpeed;
         // A count of 1 or less skips the loop and returns the base speed per tile unchanged.
         for (int i = 1; i < aNumberOfTimes; i++)
         {
@@ -320,10 +318,9 @@ public class CEnemyManager : CSingleton<CEnemyManager>
             // index, and the subtracted part is clamped to the base speed so a term never goes
             // negative. With 0.2 and 0.1 and three tiles: 0.2 + (0.2 - 0.1)/1 + (0.2 - 0.2)/2 =
             // 0.3.
-            num3 += (num2 - Mathf.Clamp(num * (float)i, 0f, num2)) / (float)i;
+            velocity += (baseSpeed - Mathf.Clamp(_incrementPerTile * i, 0f, baseSpeed)) / i;
         }
-        text = text + " " + num3;
-        return num3;
+        return velocity;
     }
 
     public void KillDyingPieces()
@@ -398,12 +395,12 @@ public class CEnemyManager : CSingleton<CEnemyManager>
         {
             for (int z = playerTileY - range; z < (playerTileY + range + 1); z++)
             {
-                CPiece[] piece = CheckIfTileOccupiedByEnemy(j, z);
+                CPiece[] pieces = CheckIfTileOccupiedByEnemy(j, z);
                 // Only the first enemy listed on each tile is killed; any others sharing that tile
                 // survive.
-                if(piece != null && piece[0] != null)
+                if(pieces != null && pieces[0] != null)
                 {
-                    piece[0].SetState(CPiece.State.DEAD);
+                    pieces[0].SetState(CPiece.State.DEAD);
                 }
             }
         }
