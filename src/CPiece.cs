@@ -102,8 +102,7 @@ public class CPiece : MonoBehaviour
 				// Height
 				float height = Mathf.Lerp(_startingHeight, _finalHeight, _dephCurve.Evaluate(step));
 
-				float finalHeight = height;
-				transform.position = new Vector3(newPosX, finalHeight, newPosZ);
+				transform.position = new Vector3(newPosX, height, newPosZ);
 
 				if (_movementParticleParent != null)
 				{
@@ -210,17 +209,17 @@ public class CPiece : MonoBehaviour
 			_finalHeight = _startingHeight;
 			// Tile heights override the current height at both ends, so pieces follow uneven
 			// terrain; missing tiles keep the current y.
-			CBoard.CTileTable _targetTile = CSingleton<CBoard>.Inst.GetTileTable((int)_currentTileX, (int)_currentTileY);
+			CBoard.CTileTable tile = CSingleton<CBoard>.Inst.GetTileTable((int)_currentTileX, (int)_currentTileY);
 			
-            if (_targetTile != null)
+            if (tile != null)
             {
-                _finalHeight = _targetTile._height;
+                _finalHeight = tile._height;
             }
 
-			_targetTile = CSingleton<CBoard>.Inst.GetTileTable((int)_lastTileX, (int)_lastTileY);
-			if (_targetTile != null)
+			tile = CSingleton<CBoard>.Inst.GetTileTable((int)_lastTileX, (int)_lastTileY);
+			if (tile != null)
 			{
-				_startingHeight = _targetTile._height;
+				_startingHeight = tile._height;
 			}
 
             time = 0;
@@ -346,9 +345,9 @@ public class CPiece : MonoBehaviour
 		_meshRend.material = mat;
     }
 
-    public void Freeze(bool aBool)
+    public void Freeze(bool aFreeze)
     {
-        _freezed = aBool;
+        _freezed = aFreeze;
         if (_freezed)
         {
             ChangeMaterial(CSingleton<CEnemyManager>.Inst._materials[1]);
