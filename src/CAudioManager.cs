@@ -237,23 +237,23 @@ public class CAudioManager : MonoBehaviour {
 	}
 
 	//fade coroutine
-	public IEnumerator Fade( AudioSource clip, string name, float finalVolume, float fadeDuration = 1.75f, bool loops = true) 
+	public IEnumerator Fade( AudioSource aSource, string name, float finalVolume, float fadeDuration = 1.75f, bool loops = true) 
 	{
 		float time = 0.0f;
 		float maxTime = fadeDuration/2.0f;
-		float startVolume = clip.volume;
+		float startVolume = aSource.volume;
 
 		while (time/maxTime <= 1.0f) {
 			time += Time.deltaTime;
 
 			yield return new WaitForEndOfFrame();
 
-			clip.volume = Mathfx.Hermite(startVolume, 0, time/maxTime);
+			aSource.volume = Mathfx.Hermite(startVolume, 0, time/maxTime);
 		}
 
-		clip.clip = _clips[name];
-		clip.loop = loops;
-		clip.Play ();
+		aSource.clip = _clips[name];
+		aSource.loop = loops;
+		aSource.Play ();
 
 		time = 0;
 		startVolume = 0;
@@ -263,7 +263,7 @@ public class CAudioManager : MonoBehaviour {
 
 			yield return new WaitForEndOfFrame();
 
-			clip.volume = Mathfx.Hermite(startVolume, finalVolume, time/maxTime);
+			aSource.volume = Mathfx.Hermite(startVolume, finalVolume, time/maxTime);
 		}
 
 		yield return null;
