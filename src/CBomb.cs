@@ -87,8 +87,8 @@ public class CBomb : CHazard {
 		for(int i = -_explosionRadius; i < _explosionRadius + 1; i++){
 			for(int j = -_explosionRadius; j < _explosionRadius + 1; j++){
 				if(!CSingleton<CBoard>.Inst.OutOfBounds(_currentTileX + i, _currentTileY + j)){
-					GameObject f = Instantiate(_fireParticle,new Vector3(transform.position.x + i + 0.5f, transform.position.y, transform.position.z + j + 0.5f + 0.2f), Quaternion.identity);
-					f.transform.localRotation = Quaternion.Euler(new Vector3(-117,0,0));
+					GameObject fire = Instantiate(_fireParticle,new Vector3(transform.position.x + i + 0.5f, transform.position.y, transform.position.z + j + 0.5f + 0.2f), Quaternion.identity);
+					fire.transform.localRotation = Quaternion.Euler(new Vector3(-117,0,0));
 				}
 			}
 		}
@@ -127,8 +127,6 @@ public class CBomb : CHazard {
 	IEnumerator ActivatedRoutine(){
 
 		float time = _growDiminishSpeed/2;
-        Vector3 startScale = Vector3.one;
-        Vector3 finalScale = Vector3.one * _maxSize;
 
 		while (true) {
             
@@ -163,10 +161,10 @@ public class CBomb : CHazard {
 		
 		for(int i = -aRange; i < aRange + 1; i++){
 			for(int j = -aRange; j < aRange + 1; j++){
-				CPiece[] playersTile = CSingleton<CEnemyManager>.Inst.CheckIfTileOccupiedByEnemy(_currentTileX + i,_currentTileY + j);
-				if(playersTile != null){
+				CPiece[] enemiesOnTile = CSingleton<CEnemyManager>.Inst.CheckIfTileOccupiedByEnemy(_currentTileX + i,_currentTileY + j);
+				if(enemiesOnTile != null){
 					// Only the first enemy on each tile is collected.
-					pieces.Add(playersTile[0]);
+					pieces.Add(enemiesOnTile[0]);
 				}
 			}
 		}
