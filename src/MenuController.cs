@@ -68,9 +68,9 @@ public class MenuController : CSingleton<MenuController>
         _anim.SetTrigger("ChangeState");
     }
 
-    public void WorldSelected(GameObject ChoosenWorldContent)
+    public void WorldSelected(GameObject aWorldContent)
     {
-        LevelsScroll.GetComponent<ScrollRect>().content = ChoosenWorldContent.GetComponent<RectTransform>();
+        LevelsScroll.GetComponent<ScrollRect>().content = aWorldContent.GetComponent<RectTransform>();
     }
 
     public void LoadEndlessScene()
