@@ -363,14 +363,14 @@ public class CEnemyManager : CSingleton<CEnemyManager>
         }
     }
 
-    public void KillEnemiesInRows(int aMin, int aMax, bool countsToMission = false)
+    public void KillEnemiesInRows(int aHighRow, int aLowRow, bool countsToMission = false)
     {
         for (int i = 0; i < _enemies.Count; i++)
         {
-            // The inner loop runs from aMax up to aMin, so rows are matched only when aMax is not
-            // greater than aMin; with aMax = 2 and aMin = 5, rows 2 through 5 die, and with the
+            // The inner loop runs from aLowRow up to aHighRow, so rows are matched only when aLowRow is not
+            // greater than aHighRow; with aLowRow = 2 and aHighRow = 5, rows 2 through 5 die, and with the
             // arguments reversed nothing dies.
-            for (int j = aMax; j <= aMin; j++)
+            for (int j = aLowRow; j <= aHighRow; j++)
             {
                 if (_enemies[i]._currentTileY == j)
                 {

@@ -184,13 +184,13 @@ public class CHazardManager : CSingleton<CHazardManager> {
 		}
 	}
 
-	public void KillHazardsInRows(int aMin,int aMax){
+	public void KillHazardsInRows(int aHighRow,int aLowRow){
 
 		for (int h = 0; h < _hazards.Count; h++) {
 
-			// Loops from aMax up to aMin, so aMax must be the smaller row number, otherwise
+			// Loops from aLowRow up to aHighRow, so aLowRow must be the smaller row number, otherwise
 			// nothing runs.
-			for(int i = aMax; i <= aMin; i++){
+			for(int i = aLowRow; i <= aHighRow; i++){
 				if(_hazards[h]._currentTileY == i && _hazards[h].GetType() == CHazard.HazardType.BOMB){
 					// Forces the bomb armed so TryToKill explodes it regardless of player
 					// distance.
