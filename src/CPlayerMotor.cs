@@ -17,8 +17,8 @@ public class CPlayerMotor : MonoBehaviour
     void Update()
     {
         // Horizontal Move
-        Vector3 _movement = Vector3.zero;
-        _movement.x = Input.GetAxis("Horizontal");
+        Vector3 movement = Vector3.zero;
+        movement.x = Input.GetAxis("Horizontal");
         // Check if is Grounded
         if (_controller.isGrounded)
         {
@@ -37,8 +37,8 @@ public class CPlayerMotor : MonoBehaviour
             _verticalVelocity -= 14 * Time.deltaTime;
         }
 
-        _movement.y = _verticalVelocity;
+        movement.y = _verticalVelocity;
 
-        _controller.Move(_movement * Time.deltaTime);
+        _controller.Move(movement * Time.deltaTime);
     }
 }
