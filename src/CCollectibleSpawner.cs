@@ -64,7 +64,7 @@ public class CCollectibleSpawner : CSingleton<CCollectibleSpawner> {
 				Spawnable spawn = _spawnables[i];
 		
 				if (spawn.active && spawn.turns >= spawn.nextSpawn) {
-					CCollectible c = SpawnCollectible(spawn, spawn._type);					
+					SpawnCollectible(spawn, spawn._type);					
 
 					spawn.turns = 0;
 				} else {

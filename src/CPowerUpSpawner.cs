@@ -53,7 +53,7 @@ public class CPowerUpSpawner : CSingleton<CPowerUpSpawner> {
             if (_totalPowerUps < _maxNumberInScreen) {
                 Spawnable s = _spawnables[i];
                 if (s.active && s.turns >= s.nextSpawn) {
-                    CPowerUp o = SpawnPowerUp(s, s._type);
+                    SpawnPowerUp(s, s._type);
                     // nextSpawn is not rerolled here, so the interval drawn at reset repeats.
                     s.turns = 0;
                 }

@@ -69,7 +69,7 @@ public class CSpawner : CSingleton<CSpawner> {
                 if (spawnable.active && spawnable.turns >= spawnable.nextSpawn)
                 {
                     // spawn
-                    CPiece spawnedPiece = SpawnPiece(spawnable, spawnable._type);
+                    SpawnPiece(spawnable, spawnable._type);
                     spawnable.turns = 0;
                 }
                 else
