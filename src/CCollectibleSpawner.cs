@@ -87,16 +87,16 @@ public class CCollectibleSpawner : CSingleton<CCollectibleSpawner> {
 				columnRandom = Mathf.Repeat(columnRandom,6);
 			}	
 		}
-		GameObject o = Instantiate(aSpawnable._prefab, new Vector3(columnRandom,0f, CSingleton<CGameManager>.Inst._player._currentTileY - CSingleton<CGameManager>.Inst._instantiateLimit), Quaternion.identity, transform);
+		GameObject spawnedObject = Instantiate(aSpawnable._prefab, new Vector3(columnRandom,0f, CSingleton<CGameManager>.Inst._player._currentTileY - CSingleton<CGameManager>.Inst._instantiateLimit), Quaternion.identity, transform);
 
-		CCollectible s = o.GetComponent<CCollectible>();
+		CCollectible collectible = spawnedObject.GetComponent<CCollectible>();
 
 		_totalCollectibles++;
 
-		aSpawnable._collectibles.Add(s);
-		CSingleton<CCollectibleManager>.Inst._collectibles.Add(s);
+		aSpawnable._collectibles.Add(collectible);
+		CSingleton<CCollectibleManager>.Inst._collectibles.Add(collectible);
 
-		return s;
+		return collectible;
 	}
 
 	public void SetTotalCollectibles(int anumber){
@@ -120,14 +120,14 @@ public class CCollectibleSpawner : CSingleton<CCollectibleSpawner> {
 					columnRandom = Mathf.Repeat(columnRandom,6);
 				}	
 			}
-			GameObject o = Instantiate(_spawnables[0]._prefab, new Vector3(columnRandom, 0 , CSingleton<CGameManager>.Inst._player._currentTileY - (i * 12)-12), Quaternion.identity,transform);
+			GameObject spawnedObject = Instantiate(_spawnables[0]._prefab, new Vector3(columnRandom, 0 , CSingleton<CGameManager>.Inst._player._currentTileY - (i * 12)-12), Quaternion.identity,transform);
 
-			CCollectible s = o.GetComponent<CCollectible>();
+			CCollectible collectible = spawnedObject.GetComponent<CCollectible>();
 
 			_totalCollectibles++;
 
-			_spawnables[0]._collectibles.Add(s);
-			CSingleton<CCollectibleManager>.Inst._collectibles.Add(s);
+			_spawnables[0]._collectibles.Add(collectible);
+			CSingleton<CCollectibleManager>.Inst._collectibles.Add(collectible);
 		}
 	}
 

@@ -38,12 +38,12 @@ public class CHazardSpawner : CSingleton<CHazardSpawner>
     {
         for (int i = 0; i < _spawnables.Length; i++)
         {
-            Spawnable _elem = _spawnables[i];
-            _elem._hazards = new List<CHazard>();
-            _elem.removed = new List<CHazard>();
+            Spawnable spawnable = _spawnables[i];
+            spawnable._hazards = new List<CHazard>();
+            spawnable.removed = new List<CHazard>();
             // Random.Range with ints excludes the upper bound, so the +1 makes frequencyHigh
             // reachable; with 2 and 4 the result is 2, 3 or 4.
-            _elem.nextSpawn = Random.Range(_elem.frequencyLow, _elem.frequencyHigh + 1);
+            spawnable.nextSpawn = Random.Range(spawnable.frequencyLow, spawnable.frequencyHigh + 1);
         }
         // The counter is only raised here and in SpawnHazard, so anything that removes hazards
         // must lower it through SetTotalHazards.
@@ -58,18 +58,18 @@ public class CHazardSpawner : CSingleton<CHazardSpawner>
             // time only accumulates while there is room.
             if (_totalHazards < _maxNumberInScreen)
             {
-                Spawnable _elem = _spawnables[i];
+                Spawnable spawnable = _spawnables[i];
                 // An inactive spawnable still counts turns, so it can spawn on the first call
                 // after being reactivated.
-                if (_elem.active && _elem.turns >= _elem.nextSpawn)
+                if (spawnable.active && spawnable.turns >= spawnable.nextSpawn)
                 {
-                    CHazard generated = SpawnHazard(_elem, _elem._type);
+                    CHazard generated = SpawnHazard(spawnable, spawnable._type);
                     generated.Prepare();
-                    _elem.turns = 0;
+                    spawnable.turns = 0;
                 }
                 else
                 {
-                    _elem.turns++;
+                    spawnable.turns++;
                 }
             }
         }
@@ -93,16 +93,16 @@ public class CHazardSpawner : CSingleton<CHazardSpawner>
 
         // Sawblades always start in column 0; every hazard spawns _instantiateLimit rows behind
         // the player's current row.
-        GameObject spawned_object = Instantiate(aSpawnable._prefab, new Vector3(aType == CHazard.HazardType.SAWBLADE ? 0 : xPos, 0, CSingleton<CGameManager>.Inst._player._currentTileY - CSingleton<CGameManager>.Inst._instantiateLimit), Quaternion.identity, transform);
-        CHazard script_hazard = spawned_object.GetComponent<CHazard>();
+        GameObject spawnedObject = Instantiate(aSpawnable._prefab, new Vector3(aType == CHazard.HazardType.SAWBLADE ? 0 : xPos, 0, CSingleton<CGameManager>.Inst._player._currentTileY - CSingleton<CGameManager>.Inst._instantiateLimit), Quaternion.identity, transform);
+        CHazard hazard = spawnedObject.GetComponent<CHazard>();
         _totalHazards++;
        
-        aSpawnable._hazards.Add(script_hazard);
+        aSpawnable._hazards.Add(hazard);
         // Each hazard goes in both the per-spawnable list and the manager list, so removal must
         // update both.
-        CSingleton<CHazardManager>.Inst._hazards.Add(script_hazard);
+        CSingleton<CHazardManager>.Inst._hazards.Add(hazard);
 
-        return script_hazard;
+        return hazard;
     }
 
     public void SetTotalHazards(int anumber)
