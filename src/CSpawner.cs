@@ -98,7 +98,7 @@ public class CSpawner : CSingleton<CSpawner> {
         // Pieces appear _instantiateLimit rows from the player's current row.
         GameObject go = Instantiate(aSpawnable._prefab,
                         new Vector3(lane, 0, CSingleton<CGameManager>.Inst._player._currentTileY - CSingleton<CGameManager>.Inst._instantiateLimit),
-                        Quaternion.identity, transform) as GameObject;
+                        Quaternion.identity, transform);
 
         CPiece piece = go.GetComponent<CPiece>();
         _totalPieces++;
@@ -137,7 +137,7 @@ public class CSpawner : CSingleton<CSpawner> {
             }
             GameObject go = Instantiate(_spawnables[4]._prefab,
                 new Vector3(lane, 0, (int)CSingleton<CGameManager>.Inst._player._currentTileY - i-8),
-                Quaternion.identity, transform) as GameObject;
+                Quaternion.identity, transform);
 
             CPiece piece = go.GetComponent<CPiece>();
             _totalPieces++;

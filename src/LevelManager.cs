@@ -30,7 +30,7 @@ public class LevelManager : MonoBehaviour
     }
     void FillList(){
         foreach(var level in levelList){
-            GameObject newButton = Instantiate(_levelbutton) as GameObject;
+            GameObject newButton = Instantiate(_levelbutton);
             LevelButton button = newButton.GetComponent<LevelButton>();
             
             button._levelText.text = level._levelText;
