@@ -15,7 +15,7 @@ public class movecameramap : MonoBehaviour
     
     private Vector3 direction;
     
-    private bool SW;
+    private bool swiped;
     
     private float forceToApply;
     private Vector3 final;
@@ -37,7 +37,7 @@ public class movecameramap : MonoBehaviour
         if(Input.touchCount > 0 && Input.GetTouch(0).phase == TouchPhase.Began){
             final = Vector3.zero;
             length = 0;
-            SW = false;
+            swiped = false;
 
             Vector2 touch = Input.GetTouch(0).position;
             // Screen points are projected at depth 10. Start and end must use the same depth for
@@ -47,17 +47,17 @@ public class movecameramap : MonoBehaviour
         if(Input.touchCount > 0 && Input.GetTouch(0).phase == TouchPhase.Moved){
             Vector2 touch = Input.GetTouch(0).position;
             endSwipePosition = Camera.main.ScreenToWorldPoint(new Vector3(touch.x, touch.y, 10));
-            SW = true;
+            swiped = true;
         }
          if(Input.touchCount > 0 && Input.GetTouch(0).phase == TouchPhase.Canceled){
-             SW = false;
+             swiped = false;
 
          }
          if(Input.touchCount > 0 && (Input.GetTouch(0).phase == TouchPhase.Stationary || Input.GetTouch(0).phase == TouchPhase.Ended))
          {
-           // SW stays true until a new touch begins or the touch is canceled, so a finger held
+           // swiped stays true until a new touch begins or the touch is canceled, so a finger held
            // still after moving applies this force every frame.
-           if(SW){
+           if(swiped){
                //calculating direction of swipe
             
                Vector2 touch = Input.GetTouch(0).position;
@@ -70,15 +70,15 @@ public class movecameramap : MonoBehaviour
               // Force is the world-space delta scaled by 500, then each axis is clamped to
               // ±maxForce. A y delta of 0.1 gives 50; a delta of 0.5 gives 250, which is clamped
               // to 100.
-              Vector2 tmp = new Vector2(direction.x * length * 500f, direction.y * length * 500f);
+              Vector2 force = new Vector2(direction.x * length * 500f, direction.y * length * 500f);
  
-               if(tmp.x>maxForce) tmp.x = maxForce;
-               if(tmp.x<-maxForce) tmp.x = -maxForce;
-               if(tmp.y>maxForce) tmp.y = maxForce;
-               if(tmp.y<-maxForce) tmp.y = -maxForce;
+               if(force.x>maxForce) force.x = maxForce;
+               if(force.x<-maxForce) force.x = -maxForce;
+               if(force.y>maxForce) force.y = maxForce;
+               if(force.y<-maxForce) force.y = -maxForce;
 
                // Only the swipe's y component is used, and it is applied along world z.
-               gameObject.GetComponent<Rigidbody>().AddForce( new Vector3(0, 0, tmp.y) );
+               gameObject.GetComponent<Rigidbody>().AddForce( new Vector3(0, 0, force.y) );
            }
          }
    
