@@ -149,9 +149,9 @@ public class CChunkManager : CSingleton<CChunkManager> {
         } else {
             // Integer division groups levels into worlds of _numberOfLevels each; with 5 per
             // world, level 7 is world 2. _numberOfLevels must not be zero.
-            int temp = (CGameManager.Inst._currentLevel / CGame.Inst._numberOfLevels) + 1;
+            int world = (CGameManager.Inst._currentLevel / CGame.Inst._numberOfLevels) + 1;
 
-            return temp;
+            return world;
         }
     }
 } // CChunkManager

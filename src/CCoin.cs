@@ -148,7 +148,7 @@ public class CCoin : CCollectible {
 	{
 		// The popup is offset and tilted by fixed values so it faces the camera; it lives
 		// independently of the coin.
-		CRiseAndFade r = Instantiate(_coinParticle,transform.position + new Vector3(0.5f,0.324f,0.3f),transform.rotation * Quaternion.Euler(18.747f,113.859f,-36)).GetComponent<CRiseAndFade>();
-		r._value = coinValue;
+		CRiseAndFade popup = Instantiate(_coinParticle,transform.position + new Vector3(0.5f,0.324f,0.3f),transform.rotation * Quaternion.Euler(18.747f,113.859f,-36)).GetComponent<CRiseAndFade>();
+		popup._value = coinValue;
 	}
 }

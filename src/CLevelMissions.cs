@@ -15,33 +15,33 @@ public class CLevelMissions
     {
         for (int i = 0; i < _missions.Count; i++)
         {
-            int v = 0;
+            int count = 0;
             switch (_missions[i]._type)
             {
                 case CMission.Type.HORSHOES:
-                    v = CGameManager.Inst._horseshoesGrabbedThisLevel;
+                    count = CGameManager.Inst._horseshoesGrabbedThisLevel;
                     break;
                 case CMission.Type.PAWNS:
-                    v = CGameManager.Inst._pawnsKilledThisLevel;
+                    count = CGameManager.Inst._pawnsKilledThisLevel;
                     break;
                 case CMission.Type.BISHOPS:
-                    v = CGameManager.Inst._bishopsKilledThisLevel;
+                    count = CGameManager.Inst._bishopsKilledThisLevel;
                     break;
                 case CMission.Type.ROOKS:
-                    v = CGameManager.Inst._rooksKilledThisLevel;
+                    count = CGameManager.Inst._rooksKilledThisLevel;
                     break;
                 case CMission.Type.KINGS:
-                    v = CGameManager.Inst._kingsKilledThisLevel;
+                    count = CGameManager.Inst._kingsKilledThisLevel;
                     break;
                 case CMission.Type.QUEENS:
-                    v = CGameManager.Inst._queensKilledThisLevel;
+                    count = CGameManager.Inst._queensKilledThisLevel;
                     break;
                 case CMission.Type.CRACKS:
-                    v = CGameManager.Inst._cracksCrackedThisLevel;
+                    count = CGameManager.Inst._cracksCrackedThisLevel;
                     break;
             }
 
-            if (v < _missions[i]._amountToCollect)
+            if (count < _missions[i]._amountToCollect)
             {
                 return false;
             }

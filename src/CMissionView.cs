@@ -32,11 +32,11 @@ public class CMissionView : MonoBehaviour
     /// The icon order in _icons must follow the case order below: horseshoes, pawns, bishops,
     /// rooks, kings, queens, cracks. Any other type falls back to the first icon.
     /// </summary>
-    public void SetType(CMission.Type aType, int max)
+    public void SetType(CMission.Type aType, int aMax)
     {
         _type = aType;
-        _max = max;
-        _text.text = "0/" + max;
+        _max = aMax;
+        _text.text = "0/" + aMax;
 
         switch (_type)
         {
@@ -80,41 +80,41 @@ public class CMissionView : MonoBehaviour
     /// </summary>
     public void UpdateValue()
     {
-        int v = 0;
+        int count = 0;
         switch (_type)
         {
             case CMission.Type.HORSHOES:
-                v = CGameManager.Inst._horseshoesGrabbedThisLevel;
+                count = CGameManager.Inst._horseshoesGrabbedThisLevel;
                 break;
             case CMission.Type.PAWNS:
-                v = CGameManager.Inst._pawnsKilledThisLevel;
+                count = CGameManager.Inst._pawnsKilledThisLevel;
                 break;
             case CMission.Type.BISHOPS:
-                v = CGameManager.Inst._bishopsKilledThisLevel;
+                count = CGameManager.Inst._bishopsKilledThisLevel;
                 break;
             case CMission.Type.ROOKS:
-                v = CGameManager.Inst._rooksKilledThisLevel;
+                count = CGameManager.Inst._rooksKilledThisLevel;
                 break;
             case CMission.Type.KINGS:
-                v = CGameManager.Inst._kingsKilledThisLevel;
+                count = CGameManager.Inst._kingsKilledThisLevel;
                 break;
             case CMission.Type.QUEENS:
-                v = CGameManager.Inst._queensKilledThisLevel;
+                count = CGameManager.Inst._queensKilledThisLevel;
                 break;
             case CMission.Type.CRACKS:
-                v = CGameManager.Inst._cracksCrackedThisLevel;
+                count = CGameManager.Inst._cracksCrackedThisLevel;
                 break;
             default:
-                v = CGameManager.Inst._horseshoesGrabbedThisLevel;
+                count = CGameManager.Inst._horseshoesGrabbedThisLevel;
                 break;
         }
 
         // Clamps the shown count at the target, so collecting 7 of 5 still reads "5/5".
-        if(v > _max)
+        if(count > _max)
         {
-            v = _max;
+            count = _max;
         }
 
-        _text.text = v.ToString() + "/"+ _max;
+        _text.text = count.ToString() + "/"+ _max;
     }
 }

@@ -38,16 +38,16 @@ public class CPowerUpManager : CSingleton<CPowerUpManager>
 
     public bool CheckIfTileOccupiedByPlayerOrPowerUp(float tileX, float tileY) {
         for (int i = 0; i < _powerUps.Count; i++) {
-            float xp = _powerUps[i]._currentTileX;
-            float yp = _powerUps[i]._currentTileY;
+            float powerUpX = _powerUps[i]._currentTileX;
+            float powerUpY = _powerUps[i]._currentTileY;
 
-            float xps = CSingleton<CGameManager>.Inst._player._currentTileX;
-            float yps = CSingleton<CGameManager>.Inst._player._currentTileY;
-            if (xp == tileX && yp == tileY) {
+            float playerX = CSingleton<CGameManager>.Inst._player._currentTileX;
+            float playerY = CSingleton<CGameManager>.Inst._player._currentTileY;
+            if (powerUpX == tileX && powerUpY == tileY) {
                 return true;
             }
 
-            if (tileX == xps && tileY == yps) {
+            if (tileX == playerX && tileY == playerY) {
                 return true;
             }
         }
@@ -66,9 +66,9 @@ public class CPowerUpManager : CSingleton<CPowerUpManager>
                 continue;
             }
 
-            float xp = _powerUps[i]._currentTileX;
-            float yp = _powerUps[i]._currentTileY;
-            if (tileX == xp && tileY == yp) {
+            float powerUpX = _powerUps[i]._currentTileX;
+            float powerUpY = _powerUps[i]._currentTileY;
+            if (tileX == powerUpX && tileY == powerUpY) {
                 return _powerUps[i];
             }
         }

@@ -65,8 +65,8 @@ public class LevelManager : MonoBehaviour
     void SaveAll(){
         GameObject[] levels = GameObject.FindGameObjectsWithTag("levelButton");
         foreach (var level in levels){
-            LevelButton tempLevel = level.GetComponent<LevelButton>();
-            PlayerPrefs.SetInt("level"+ tempLevel._levelText.text, tempLevel._unlocked);
+            LevelButton levelButton = level.GetComponent<LevelButton>();
+            PlayerPrefs.SetInt("level"+ levelButton._levelText.text, levelButton._unlocked);
         }
     }
 
@@ -77,8 +77,8 @@ public class LevelManager : MonoBehaviour
     /// <summary>
     /// The scene name must match "level" plus the button text.
     /// </summary>
-    void loadLevel(string value){
-        SceneManager.LoadScene(value);
+    void loadLevel(string aSceneName){
+        SceneManager.LoadScene(aSceneName);
     }
 
 
