@@ -137,9 +137,9 @@ public class CSaveGameData
         {
             CSaveGameData._inst = new CSaveGameData();
 
-            bool aLoaded = CSaveLoad.Load<CSaveGameData>(ref _inst, SAVEFILE); // overwrite the setting structure with saved settings.
+            bool loaded = CSaveLoad.Load<CSaveGameData>(ref _inst, SAVEFILE); // overwrite the setting structure with saved settings.
 
-            if(aLoaded == false)
+            if(loaded == false)
             {
                 CSaveLoad.Save<CSaveGameData>(Inst, SAVEFILE);
             }
@@ -343,10 +343,10 @@ public class CSaveGameData
 
         // Turns a 1-based overall level number into a world and a slot, 15 levels per world.
         // Example: level 17 gives levelindex 16, world (16+15)/15 = 2, slot 17-15 = 2, so
-        // _worlds[1]._levels[1]. Level 15 gives world 2 of (14+15)/15 = 1, slot 15.
-        int aWorldNumber = (levelindex + 15) / 15;
-        int aLevelInWorld = ((levelindex + 1) - ((aWorldNumber - 1) * 15));
-        _worlds[(aWorldNumber - 1)]._levels[(aLevelInWorld - 1)]._unlocked = 1;
+        // _worlds[1]._levels[1]. Level 15 gives world (14+15)/15 = 1, slot 15.
+        int worldNumber = (levelindex + 15) / 15;
+        int levelInWorld = ((levelindex + 1) - ((worldNumber - 1) * 15));
+        _worlds[(worldNumber - 1)]._levels[(levelInWorld - 1)]._unlocked = 1;
         // Counts one more unlock on every call, even when that level was already unlocked.
         _lastLevelUnlocked += 1;
     }
