@@ -44,21 +44,14 @@ public class CCollectibleManager : CSingleton<CCollectibleManager> {
 
 			var collX = _collectibles[i]._currentTileX;
 			var collY = _collectibles[i]._currentTileY;
-				
-			var playerX = CSingleton<CGameManager>.Inst._player._currentTileX;
-			var playerY = CSingleton<CGameManager>.Inst._player._currentTileY;
 
 			if (collX == tileX && collY == tileY) {
 				return true;				
 			}
 
-			if (tileX == playerX && tileY == playerY) {
-				return true;				
-			}
-
 		}
 
-		// The player's tile is taken also when no collectible is left.
+		// The player's tile is taken too, also when no collectible is left.
 		return tileX == CSingleton<CGameManager>.Inst._player._currentTileX && tileY == CSingleton<CGameManager>.Inst._player._currentTileY;
 	}
 

@@ -140,20 +140,13 @@ public class CEnemyManager : CSingleton<CEnemyManager>
             float tileXE = _enemies[i]._currentTileX;
             float tileYE = _enemies[i]._currentTileY;
 
-            float tileXP = CSingleton<CGameManager>.Inst._player._currentTileX;
-            float tileYP = CSingleton<CGameManager>.Inst._player._currentTileY;
-
             if (tileXE == tileX && tileYE == tileY)
             {
                 return true;
             }
-            if (tileX == tileXP && tileY == tileYP)
-            {
-                return true;
-            }
         }
-        // The player's tile is taken also when no enemy is left.
-        return tileX == CSingleton<CGameManager>.Inst._player._currentTileX && tileY == CSingleton<CGameManager>.Inst._player._currentTileY;
+        // The player's tile is taken too, also when no enemy is left.
+        return CheckIfTileOccupiedByPlayer(tileX, tileY);
     }
 
     public bool CheckIfTileOccupiedOrTargeted(float tileX, float tileY, float aPieceChekingX = -100, float aPieceChekingY = -100)
@@ -206,16 +199,6 @@ public class CEnemyManager : CSingleton<CEnemyManager>
     }
     public bool CheckIfTileOccupiedByPlayer(float tileX, float tileY)
     {
-        for (int i = 0; i < _enemies.Count; i++)
-        {
-            float tileXP = CSingleton<CGameManager>.Inst._player._currentTileX;
-            float tileYP = CSingleton<CGameManager>.Inst._player._currentTileY;
-
-            if (tileX == tileXP && tileY == tileYP)
-            {
-                return true;
-            }
-        }
         // The player's tile is taken also when no enemy is left.
         return tileX == CSingleton<CGameManager>.Inst._player._currentTileX && tileY == CSingleton<CGameManager>.Inst._player._currentTileY;
     }

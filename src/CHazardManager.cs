@@ -75,9 +75,6 @@ public class CHazardManager : CSingleton<CHazardManager> {
 			var hazX = _hazards[i]._currentTileX;
 			var hazY = _hazards[i]._currentTileY;
 
-			var playerX = CSingleton<CGameManager>.Inst._player._currentTileX;
-			var playerY = CSingleton<CGameManager>.Inst._player._currentTileY;
-
 			// An unbroken crack counts as free; the search goes on to the other hazards and the
 			// player.
 			if (hazX == tileX && hazY == tileY && _hazards[i].GetType() != CHazard.HazardType.SAWBLADE) {
@@ -86,13 +83,9 @@ public class CHazardManager : CSingleton<CHazardManager> {
 				return true;				
 			}
 
-			if (tileX == playerX && tileY == playerY) {
-				return true;				
-			}
-
 		}
 
-		// The player's tile is taken also when no hazard is left.
+		// The player's tile is taken too, also when no hazard is left.
 		return tileX == CSingleton<CGameManager>.Inst._player._currentTileX && tileY == CSingleton<CGameManager>.Inst._player._currentTileY;
 	}
 

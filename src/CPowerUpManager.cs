@@ -41,17 +41,11 @@ public class CPowerUpManager : CSingleton<CPowerUpManager>
             float powerUpX = _powerUps[i]._currentTileX;
             float powerUpY = _powerUps[i]._currentTileY;
 
-            float playerX = CSingleton<CGameManager>.Inst._player._currentTileX;
-            float playerY = CSingleton<CGameManager>.Inst._player._currentTileY;
             if (powerUpX == tileX && powerUpY == tileY) {
                 return true;
             }
-
-            if (tileX == playerX && tileY == playerY) {
-                return true;
-            }
         }
-        // The player's tile is taken also when no power-up is left.
+        // The player's tile is taken too, also when no power-up is left.
         return tileX == CSingleton<CGameManager>.Inst._player._currentTileX && tileY == CSingleton<CGameManager>.Inst._player._currentTileY;
     }
 
